@@ -1,0 +1,10 @@
+namespace Spine
+{
+	public interface IConstraint : IUpdatable
+	{
+		/// <summary>
+		/// Adds an ordering key; implementers still supply Update from IUpdatable.
+		/// </summary>
+		int Order { get; }
+	}
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class fade : MonoBehaviour {
+    public fade()
+    {
+
+    }
+
+    /// <summary>
+    /// Hides this overlay once it has faded out.
+    /// </summary>
+    public void faded()
+    {
+        gameObject.SetActive(false);
+    }
+}
