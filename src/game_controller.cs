@@ -6,8 +6,6 @@ using DG.Tweening;
 using TMPro;
 using UnityEngine.Events;
 
-public enum GameState { Start, Playing, Win, Lose };
-
 public class game_controller : MonoBehaviour {
     public static game_controller current;
 

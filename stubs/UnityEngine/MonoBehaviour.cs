@@ -1,0 +1,35 @@
+// Stand-in for UnityEngine.MonoBehaviour and the coroutine yield types: scripts start coroutines and
+// Invoke calls, which the engine stand-in (Engine.cs) runs on simulated time.
+using System.Collections;
+
+namespace UnityEngine
+{
+	public class MonoBehaviour : Behaviour
+	{
+		internal bool awoken, started;
+
+		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartRoutine(this, routine, null); }
+
+		public Coroutine StartCoroutine(string methodName)
+		{
+			Engine.Call(this, methodName);
+			return new Coroutine();
+		}
+
+		public void StopAllCoroutines() { Engine.StopRoutines(this); }
+		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, 0); }
+		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
+		public void CancelInvoke() { Engine.CancelInvokes(this); }
+		public static void print(object message) { Debug.Log(message); }
+	}
+
+	public sealed class Coroutine { }
+
+	public sealed class WaitForEndOfFrame { }
+
+	public sealed class WaitForSeconds
+	{
+		internal readonly float seconds;
+		public WaitForSeconds(float seconds) { this.seconds = seconds; }
+	}
+}
