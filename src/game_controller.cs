@@ -150,10 +150,7 @@ public class game_controller : MonoBehaviour {
         PlayerPrefs.DeleteAll();
     }
     void init() {
-        // coins_text must start equal to coins, because the count-up animation adds to the
-        // displayed value and not to the stored one.
         coins = PlayerPrefs.GetInt("coins");
-        coins_text = coins;
 
         bean = PlayerPrefs.GetInt("bean");
 
@@ -188,6 +185,9 @@ public class game_controller : MonoBehaviour {
                 PlayerPrefs.SetInt("bean", 0);
             }
         }
+        // coins_text must start equal to coins, because the count-up animation adds to the
+        // displayed value and not to the stored one.
+        coins_text = coins;
         
         // Level 0 is stored as "none yet"; play starts at level 1, and old_level is one level
         // behind.

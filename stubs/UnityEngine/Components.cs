@@ -40,11 +40,26 @@ namespace UnityEngine
 		public bool interactable = true;
 	}
 
+	// A clip of a set length; a looping one plays until it is stopped.
 	public class AudioSource : Behaviour
 	{
+		public bool loop;
+		public float length = 1;
+		float left;
 		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; }
+
+		public void Play()
+		{
+			isPlaying = true;
+			left = length;
+		}
+
 		public void Stop() { isPlaying = false; }
+
+		internal override void EngineUpdate()
+		{
+			if (isPlaying && !loop && (left -= Time.deltaTime) <= 0) isPlaying = false;
+		}
 	}
 
 	public class Camera : Behaviour

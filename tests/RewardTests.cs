@@ -1,0 +1,21 @@
+using UnityEngine;
+using Xunit;
+
+// J14: rewarded videos and free rewards.
+public class RewardTests
+{
+	[Fact]
+	public void WatchedVideoPaysAndStartsTheCooldown()
+	{
+		var game = new Game();
+		game.Wait(0.5f);
+		game.Do("tap map");
+		game.Wait(4);
+		game.Do("tap video5");
+		game.Wait(2);
+		Assert.Equal(700, game.g.coins);
+		Assert.True(game.g.TextEffectMap.activeSelf);
+		Assert.Equal(0.5f, game.Button("video5").GetComponent<CanvasGroup>().alpha);
+		Assert.Matches(@"MapNormal/video5_holder/time/countdown: ""29:5\d""", game.Screen());
+	}
+}
