@@ -143,9 +143,9 @@ public class PlayerController : MonoBehaviour
     }
     public void PlayHit(int id)//hàm call skill
     {
-        // Skills fire only in the Start state. Every branch also needs at least one enemy, and it
+        // Skills fire only in the Playing state. Every branch also needs at least one enemy, and it
         // aims at the first child's position.
-        if (cur_damn >0 && game_controller.current.GameStatus == GameState.Start)
+        if (cur_damn >0 && game_controller.current.GameStatus == GameState.Playing)
         {
             //skill thường id 2
             if (id == 2 && Poolenemy.transform.childCount > 0)
@@ -315,8 +315,8 @@ public class PlayerController : MonoBehaviour
     //Item,Damaged
     private void OnTriggerEnter2D(Collider2D other)
     {
-        // Hits and pickups count only in the Start, Kamehameha and PowerUP states.
-        if (game_controller.current.GameStatus == GameState.Start || game_controller.current.GameStatus == GameState.Kamehameha || game_controller.current.GameStatus == GameState.PowerUP)
+        // Hits and pickups count only in the Playing, Kamehameha and PowerUP states.
+        if (game_controller.current.GameStatus == GameState.Playing || game_controller.current.GameStatus == GameState.Kamehameha || game_controller.current.GameStatus == GameState.PowerUP)
         {
             if (other.tag.Contains("enemy_hit"))//Damaged
             {
@@ -460,8 +460,8 @@ public class PlayerController : MonoBehaviour
 
     public void updatePower()// hàm update và set ngoại hình(level) nhân vật
     {
-        // Works only from Start. It switches to PowerUP and refills to the current skin's caps.
-        if (game_controller.current.GameStatus==GameState.Start)
+        // Works only from Playing. It switches to PowerUP and refills to the current skin's caps.
+        if (game_controller.current.GameStatus==GameState.Playing)
         {
             game_controller.current.GameStatus = GameState.PowerUP;
             cur_char.GetComponent<char_anim>().Power();

@@ -469,7 +469,7 @@ public class game_controller : MonoBehaviour {
 
 
     public void upPower() {
-        if (GameStatus == GameState.Start) {
+        if (GameStatus == GameState.Playing) {
 
             if (Tut_in)
             {

@@ -43,3 +43,30 @@ public class Game
 
 	public void NoErrors() { Assert.Empty(Engine.errors); }
 }
+
+public static class GameExtensions
+{
+	// Opens the map, taps play and waits for the first boss.
+	public static void Play(this Game game)
+	{
+		game.Wait(0.5f);
+		game.Do("tap map");
+		game.Wait(4);
+		game.Do("tap play");
+		game.Wait(3);
+	}
+
+	public static bool Until(this Game game, System.Func<bool> done, float seconds)
+	{
+		for (float t = 0; t < seconds && !done(); t += Engine.FrameTime) Engine.Frame();
+		return done();
+	}
+
+	public static GameObject Spawn(this Game game, int item, Vector3 at)
+	{
+		GameObject obj = UnityEngine.Object.Instantiate(game.g.item_prefabs[item]);
+		obj.transform.SetParent(game.scene.poolItems.transform, false);
+		obj.transform.position = at;
+		return obj;
+	}
+}
