@@ -446,7 +446,7 @@ public class Scene
 			game.PlayGame();
 		});
 		Button("closelevel", panel2.transform, () => mapNormal.GetComponent<map_controller>().resetMap());
-		Button("openshop", panel1.transform, game.openShop);
+		Button("openshop", home.transform, game.openShop);
 
 		GameObject remove = Popup("popupremove", ui);
 		game.popupremove = remove;
@@ -675,8 +675,8 @@ public class Scene
 			int tier = t;
 			GameObject box = Button("box" + t, skins.transform, () => list.changeSkin(tier));
 			Picture("skin", box.transform);
-			Obj("lock", box.transform);
-			Obj("selected", box.transform, false);
+			Label("lock", box.transform, "locked");
+			Label("selected", box.transform, "selected").gameObject.SetActive(false);
 			Button("buy" + t, box.transform, () => game.activeSkin(tier));
 		}
 		Button("nextchar", p, bank.nextChar);

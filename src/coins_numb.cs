@@ -7,7 +7,8 @@ public class coins_numb : MonoBehaviour {
     }
    
     /// <summary>
-    /// Which value is shown depends on this object's name; "bank" reformats its own existing text.
+    /// Which value is shown depends on this object's name; "bank" reformats its own existing text,
+    /// with the dots of the last pass taken out first.
     /// </summary>
     void FixedUpdate () {
         if (name == "coins")
@@ -17,7 +18,7 @@ public class coins_numb : MonoBehaviour {
 
         if (name == "bank")
         {
-            GetComponent<TMPro.TextMeshProUGUI>().text = convertnumber(GetComponent<TMPro.TextMeshProUGUI>().text);
+            GetComponent<TMPro.TextMeshProUGUI>().text = convertnumber(GetComponent<TMPro.TextMeshProUGUI>().text.Replace(".", string.Empty));
         }
 
         if (name == "bean")
