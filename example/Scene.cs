@@ -728,7 +728,8 @@ public class Scene
 	{
 		GameObject page = ui.Child("LeaderboardPage");
 		FB_Controller fb = Add<FB_Controller>(roots[1]);
-		fb.Panel_login = Obj("Panel_login", page.transform);
+		// Sign-in is offered on the home page; the leaderboard fills in behind its closed page.
+		fb.Panel_login = Obj("Panel_login", game.Pa_main.transform.GetChild(0));
 		Button("login", fb.Panel_login.transform, fb.setInit);
 		fb.Panel_Leaderboard = Obj("Panel_Leaderboard", page.transform, false);
 		Leaderboard board = Add<Leaderboard>(fb.Panel_Leaderboard);

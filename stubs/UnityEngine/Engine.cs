@@ -195,7 +195,11 @@ namespace UnityEngine
 				if (r.wait is WaitForEndOfFrame) ready = endOfFrame;
 				else if (endOfFrame || r.frame == Time.frameCount) ready = false;
 				else if (r.wait is WaitForSeconds) ready = Time.time >= r.until;
-				else if (r.wait is WWW www) ready = www.isDone;
+				else if (r.wait is WWW www)
+				{
+					www.Finish();
+					ready = true;
+				}
 				else ready = true;
 				if (ready) Step(r);
 			}

@@ -129,13 +129,18 @@ namespace UnityEngine
 		public static void Label(Rect position, string text, GUIStyle style) { labels.Add(text); }
 	}
 
+	// The download finishes within the frame that waits for it, as simulated time does not wait for the
+	// network.
 	public class WWW
 	{
-		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(20) };
 		readonly Task<string> request;
 
 		public WWW(string url)
 		{
+			string proxy = Environment.GetEnvironmentVariable("http_proxy");
+			var handler = new HttpClientHandler();
+			if (!string.IsNullOrEmpty(proxy)) handler.Proxy = new System.Net.WebProxy(proxy);
+			var client = new HttpClient(handler) { Timeout = TimeSpan.FromSeconds(20) };
 			request = Task.Run(async () =>
 			{
 				try { return await client.GetStringAsync(url); }
@@ -145,6 +150,7 @@ namespace UnityEngine
 
 		public bool isDone { get { return request.IsCompleted; } }
 		public string text { get { return request.Result; } }
+		internal void Finish() { request.Wait(); }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]
