@@ -24,6 +24,7 @@ public class Scene
 	public Tutorial tutorial;
 	public CC_DevControl dev;
 	public Rewardclick videoMap, videoFree;
+	GameObject bar;
 	public GameObject canvas, charPanel, poolEnemy, poolItems, mapNormal, mapFull, panel1, panel2;
 
 	static GameObject Obj(string name, Transform parent, bool active = true)
@@ -171,7 +172,7 @@ public class Scene
 		Add<Image>(game.BG_menu).sprite = Art("bg_menu");
 		game.BG_ingame = Obj("BG_ingame", ui, false);
 		Add<Image>(game.BG_ingame).sprite = Art("bg_ingame");
-		GameObject bar = Obj("TopBar", ui);
+		bar = Obj("TopBar", ui);
 		Add<coins_numb>(Tmp("coins", bar.transform).gameObject);
 		Add<coins_numb>(Tmp("bean", bar.transform).gameObject);
 		GameObject fade = Obj("fade", ui, false);
@@ -739,10 +740,8 @@ public class Scene
 		Transform b = fb.Panel_Leaderboard.transform;
 		board.Logined = Obj("Logined", b, false);
 		board.notLogin = Obj("notLogin", b, false);
-		board.leaderboardGrid = new GameObject("leaderboardGrid", true);
-		board.leaderboardGrid.transform.SetParent(b, false);
-		board.FLB_Gird = new GameObject("FLB_Gird", true);
-		board.FLB_Gird.transform.SetParent(b, false);
+		board.leaderboardGrid = Obj("leaderboardGrid", b);
+		board.FLB_Gird = Obj("FLB_Gird", b);
 		GameObject mine = Obj("mine", b);
 		board.img_avt = Picture("avatar", mine.transform);
 		board.userName = Label("userName", mine.transform);
@@ -778,7 +777,6 @@ public class Scene
 		Button("closeTutorial2", tutorial.Outgame.transform, () => { tutorial.Outgame.SetActive(false); tutorial.closeTutorial2(); });
 	}
 
-	GameObject bar { get { return canvas.transform.Child("TopBar"); } }
 
 	// A page with a back button that fades back home.
 	GameObject Page(string name, Transform ui, GameObject home)

@@ -146,7 +146,7 @@ public class MenuTests
 	{
 		var game = new Game();
 		game.g.OnEnableSale(20);
-		Assert.Contains("pack1/prices/sale/new: \"12.000\"", game.Screen() + Show(game));
+		Assert.Contains("pack1/prices/sale/new: \"12.000\"", Show(game));
 		game.g.Iap_Coins(1);
 		game.Wait(2);
 		Assert.Equal(12500, game.g.coins);
