@@ -40,7 +40,8 @@ public static class Program
 			case "tap":
 				if (!scene.buttons.TryGetValue(words[1], out var button)) Console.WriteLine("no button " + words[1]);
 				else if (!button.button.activeInHierarchy) Console.WriteLine(words[1] + " is hidden: the tap is refused");
-				else button.action();
+				else if (!Interactable(button.button.transform)) Console.WriteLine(words[1] + " is not interactable: the tap is refused");
+				else Engine.Guard(() => { button.action(); return null; });
 				Engine.Frame();
 				break;
 			case "type":
@@ -67,6 +68,14 @@ public static class Program
 				Console.WriteLine("commands: tap NAME, type NAME TEXT, touch X Y, wait SECONDS, pause, resume, show");
 				break;
 		}
+	}
+
+	// A button under a CanvasGroup that is not interactable (its own or a parent's) takes no tap.
+	static bool Interactable(Transform t)
+	{
+		for (; t != null; t = t.parent)
+			if (t.GetComponent<CanvasGroup>() is CanvasGroup group && !group.interactable) return false;
+		return true;
 	}
 
 	static string Path(Transform t) { return t.parent == null ? t.name : Path(t.parent) + "/" + t.name; }

@@ -446,7 +446,7 @@ public class Scene
 			panel2.SetActive(false);
 			game.PlayGame();
 		});
-		Button("closelevel", panel2.transform, () => mapNormal.GetComponent<map_controller>().resetMap());
+		Button("closelevel", panel2.transform, () => (mapFull.activeSelf ? mapFull : mapNormal).GetComponent<map_controller>().resetMap());
 		Button("openshop", home.transform, game.openShop);
 
 		GameObject remove = Popup("popupremove", ui);
@@ -642,8 +642,12 @@ public class Scene
 		wheel.transform.localPosition = new Vector3(0, 0, 6.5f);
 		DOTweenAnimation next = Tween(charPanel, TweenKind.LocalRotate, new Vector3(0, 72, 0), 0.5f, "Next", wheel.transform);
 		DOTweenAnimation prev = Tween(charPanel, TweenKind.LocalRotate, new Vector3(0, -72, 0), 0.5f, "Prev", wheel.transform);
-		next.onComplete.AddListener(bank.complete);
-		prev.onComplete.AddListener(bank.complete);
+		// Each turn is made anew when it ends, so the next tap turns on from where the wheel stands.
+		foreach (DOTweenAnimation turn in new[] { next, prev })
+		{
+			turn.onComplete.AddListener(bank.complete);
+			turn.onComplete.AddListener(turn.RecreateTween);
+		}
 		bank.Char_panel = next;
 		GameObject camera = roots[0];
 		for (int c = 0; c <= Characters; c++)

@@ -113,6 +113,11 @@ public class MatchTests
 		game.Do("tap next");
 		game.Wait(0.5f);
 		Assert.True(game.scene.mapNormal.activeSelf);
+		game.Wait(4);
+		game.Do("tap play");
+		game.Wait(3);
+		Assert.Equal("boss_1(Clone)", Boss(game).name);
+		Assert.NotNull(Boss(game).GetComponent<EnemyController>());
 		game.NoErrors();
 	}
 
@@ -133,7 +138,7 @@ public class MatchTests
 
 		game.Spawn(0, hero.transform.position);
 		game.Wait(0.1f);
-		GameObject again = ObjectPool.Spawn(shot.GetComponent<skill_enemy>().gameObject, shot.transform.parent);
+		GameObject again = ObjectPool.Spawn(shot, GameObject.FindGameObjectWithTag("enemy_hit_target").transform);
 		again.transform.position = hero.transform.position;
 		game.Wait(0.1f);
 		Assert.Equal(health - damage, hero.cur_bold);

@@ -128,8 +128,9 @@ public class OnlineTests
 	[Fact]
 	public void PushCancelsEarlierAndSchedulesOne()
 	{
-		new Game();
-		new Game();
+		string file = System.IO.Path.GetTempFileName();
+		new Game(file: file);
+		Assert.Contains("Push: 1 notification(s) cancelled", Game.Output(() => new Game(file: file)));
 		Assert.Equal(new List<string> { "Heroes: Your heroes are waiting for you! in 86400 s" }, UM_NotificationController.Instance.scheduled);
 	}
 }

@@ -13,6 +13,8 @@ public class RewardTests
 		game.Wait(4);
 		game.Do("tap video5");
 		game.Wait(2);
+		Assert.Contains("refused", Game.Output(() => game.Do("tap video5")));
+		game.Wait(2);
 		Assert.Equal(700, game.g.coins);
 		Assert.True(game.g.TextEffectMap.activeSelf);
 		Assert.Equal(0.5f, game.Button("video5").GetComponent<CanvasGroup>().alpha);

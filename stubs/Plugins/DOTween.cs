@@ -1,5 +1,6 @@
 // Stand-in for DOTween's DOTweenAnimation component: a tween of a set duration that turns, moves or
-// scales its target by a relative amount, with an id and an onComplete event.
+// scales its target by a relative amount, with an id and an onComplete event. A completed tween plays
+// again only after DORewind (or RecreateTween).
 using UnityEngine;
 using UnityEngine.Events;
 
@@ -15,7 +16,7 @@ namespace DG.Tweening
 		public TweenKind kind;
 		public Vector3 amount;
 		public UnityEvent onComplete = new UnityEvent();
-		bool playing, begun;
+		bool playing, begun, completed;
 		float elapsed;
 		Vector3 from;
 
@@ -34,7 +35,7 @@ namespace DG.Tweening
 
 		public void DOPlay()
 		{
-			if (playing) return;
+			if (playing || completed) return;
 			if (!begun)
 			{
 				begun = true;
@@ -49,7 +50,13 @@ namespace DG.Tweening
 		public void DORewind()
 		{
 			if (begun && kind != TweenKind.None) Value = from;
-			playing = begun = false;
+			RecreateTween();
+		}
+
+		// DOTween Pro's RecreateTween: the tween is made anew, from the target's value when it next plays.
+		public void RecreateTween()
+		{
+			playing = begun = completed = false;
 			elapsed = 0;
 		}
 
@@ -66,7 +73,8 @@ namespace DG.Tweening
 			float p = duration > 0 ? Mathf.Clamp(elapsed / duration, 0, 1) : 1;
 			if (kind != TweenKind.None) Value = from + amount * p;
 			if (p < 1) return;
-			playing = begun = false;
+			playing = false;
+			completed = true;
 			onComplete.Invoke();
 		}
 	}

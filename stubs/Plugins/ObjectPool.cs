@@ -1,6 +1,6 @@
 // Stand-in for the third-party ObjectPool script: Spawn reuses a recycled copy of the prefab or makes
-// one, parents it and returns it active; Recycle deactivates a spawned copy and keeps it for the next
-// Spawn of that prefab.
+// one, parents it and returns it active; Recycle deactivates a spawned copy and keeps it under the
+// pool's own object until the next Spawn of that prefab.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -8,6 +8,7 @@ public static class ObjectPool
 {
 	static readonly Dictionary<GameObject, List<GameObject>> recycled = new Dictionary<GameObject, List<GameObject>>();
 	static readonly Dictionary<GameObject, GameObject> prefabOf = new Dictionary<GameObject, GameObject>();
+	static GameObject holder;
 
 	public static GameObject Spawn(GameObject prefab, Transform parent)
 	{
@@ -43,6 +44,12 @@ public static class ObjectPool
 			return;
 		}
 		obj.SetActive(false);
+		if (!holder)
+		{
+			holder = new GameObject("ObjectPool");
+			Engine.AddRoot(holder);
+		}
+		obj.transform.SetParent(holder.transform, false);
 		if (!recycled[prefab].Contains(obj)) recycled[prefab].Add(obj);
 	}
 }

@@ -1,8 +1,8 @@
 // Stand-ins for the device plug-ins: GoogleMobileAd (the ad service: prints what it shows, and reports a
 // rewarded video as watched), GoogleCloudMessageService and UM_NotificationController (local push:
-// keeps and prints the scheduled notifications) and UnbiasedTime (the device clock).
+// keeps the scheduled notifications in a file beside the PlayerPrefs file, as the device keeps them
+// between starts, and prints them) and UnbiasedTime (the device clock).
 using System;
-using System.Collections.Generic;
 
 public static class GoogleMobileAd
 {
@@ -26,19 +26,21 @@ public class GoogleCloudMessageService
 public class UM_NotificationController
 {
 	public static readonly UM_NotificationController Instance = new UM_NotificationController();
-	internal readonly List<string> scheduled = new List<string>();
+	internal static string File { get { return UnityEngine.PlayerPrefs.File + ".push"; } }
+	internal string[] scheduled { get { return System.IO.File.Exists(File) ? System.IO.File.ReadAllLines(File) : new string[0]; } }
 
 	public void CancelAllLocalNotifications()
 	{
-		Console.WriteLine("Push: " + scheduled.Count + " notification(s) cancelled");
-		scheduled.Clear();
+		Console.WriteLine("Push: " + scheduled.Length + " notification(s) cancelled");
+		System.IO.File.Delete(File);
 	}
 
 	public int ScheduleLocalNotification(string title, string message, int seconds)
 	{
-		scheduled.Add(title + ": " + message + " in " + seconds + " s");
-		Console.WriteLine("Push: scheduled " + scheduled[scheduled.Count - 1]);
-		return scheduled.Count;
+		string notification = title + ": " + message + " in " + seconds + " s";
+		System.IO.File.AppendAllLines(File, new[] { notification });
+		Console.WriteLine("Push: scheduled " + notification);
+		return scheduled.Length;
 	}
 }
 

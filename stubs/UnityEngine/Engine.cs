@@ -144,7 +144,7 @@ namespace UnityEngine
 			return true;
 		}
 
-		static object Guard(Func<object> call)
+		internal static object Guard(Func<object> call)
 		{
 			try { return call(); }
 			catch (Exception ex)

@@ -8,12 +8,23 @@ namespace UnityEngine
 	{
 		internal bool awoken, started;
 
-		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartRoutine(this, routine, null); }
+		public Coroutine StartCoroutine(IEnumerator routine) { return Refused() ? null : Engine.StartRoutine(this, routine, null); }
 
 		public Coroutine StartCoroutine(string methodName)
 		{
+			if (Refused()) return null;
 			Engine.Call(this, methodName);
 			return new Coroutine();
+		}
+
+		// As the engine does, a coroutine is not started on an inactive object: an error is logged.
+		bool Refused()
+		{
+			if (gameObject.activeInHierarchy) return false;
+			string error = "Coroutine couldn't be started because the game object '" + name + "' is inactive!";
+			Engine.errors.Add(error);
+			System.Console.WriteLine("Error: " + error);
+			return true;
 		}
 
 		public void StopAllCoroutines() { Engine.StopRoutines(this); }
