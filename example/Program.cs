@@ -80,7 +80,8 @@ public static class Program
 
 	static string Path(Transform t) { return t.parent == null ? t.name : Path(t.parent) + "/" + t.name; }
 
-	// What the screen shows: each active object that shows text, a picture, a bar or a sound, by path.
+	// What the screen shows: each active object that shows text, a picture, a bar, a sound, a position,
+	// a scale or a map's scroll, by path.
 	public static List<string> Show()
 	{
 		var lines = new List<string>();
@@ -96,7 +97,10 @@ public static class Program
 			if (image != null && image.sprite != null) parts.Add("[" + image.sprite.name + "]");
 			if (image != null && image.fillAmount < 1) parts.Add("fill " + image.fillAmount.ToString("0.00"));
 			SpriteRenderer sprite = go.GetComponent<SpriteRenderer>();
-			if (sprite != null && sprite.sprite != null) parts.Add("[" + sprite.sprite.name + "] alpha " + sprite.color.a.ToString("0.00") + " scale " + go.transform.localScale.x.ToString("0.00"));
+			if (sprite != null && sprite.sprite != null) parts.Add("[" + sprite.sprite.name + "] alpha " + sprite.color.a.ToString("0.00"));
+			if (sprite != null && sprite.sprite != null || go.transform.parent != null && go.transform.localScale.x != 1) parts.Add("scale " + go.transform.localScale.x.ToString("0.00"));
+			map_controller map = go.GetComponent<map_controller>();
+			if (map != null) parts.Add("scroll at " + map.scroll.transform.localPosition.y.ToString("0"));
 			AudioSource audio = go.GetComponent<AudioSource>();
 			if (audio != null && audio.isPlaying) parts.Add("playing");
 			if (go.GetComponent<Collider2D>() != null && go.tag != "border") parts.Add("at " + go.transform.position);

@@ -101,14 +101,28 @@ public class Scene
 	}
 
 	// A popup whose child 1, child 0 holds its message and whose close button calls popup.disable.
-	GameObject Popup(string name, Transform parent, bool bodyFirst = false)
+	GameObject Popup(string name, Transform parent, string message = "", bool bodyFirst = false)
 	{
 		GameObject go = Obj(name, parent, false);
 		popup script = Add<popup>(go);
-		if (bodyFirst) Label("message", Obj("body", go.transform).transform);
+		if (bodyFirst) Label("message", Obj("body", go.transform).transform, message);
 		Button(name + ".close", go.transform, script.disable);
-		if (!bodyFirst) Label("message", Obj("body", go.transform).transform);
+		if (!bodyFirst) Label("message", Obj("body", go.transform).transform, message);
 		return go;
+	}
+
+	// The level map that is showing: the full one from level 85 on.
+	GameObject ShownMap() { return game.fullactive ? mapFull : mapNormal; }
+
+	// Back from a match to the menu: the last match is cleared and the level panel previews the
+	// level that play starts.
+	void LeaveMatch()
+	{
+		game.Pa_Over.SetActive(false);
+		game.menuIngame.SetActive(false);
+		soundbase.current.stopIngameMusic();
+		game.Pa_main.SetActive(true);
+		game.resetgame();
 	}
 
 	public static Scene Build()
@@ -177,6 +191,7 @@ public class Scene
 		Add<coins_numb>(Tmp("bean", bar.transform).gameObject);
 		GameObject fade = Obj("fade", ui, false);
 		Add<fade>(fade);
+		Add<Image>(fade).sprite = Art("fade");
 		Animator fadeAnim = Add<Animator>(fade);
 		fadeAnim.length = 1;
 		fadeAnim.events.Add(new AnimationEvent { time = 1, functionName = "faded" });
@@ -214,11 +229,11 @@ public class Scene
 		move.tag = "move";
 		BoxCollider ground = Add<BoxCollider>(move);
 		ground.size = new Vector3(1920, 1080, 0);
-		foreach (var (name, x) in new[] { ("border_left", -1100f), ("border_right", 1100f) })
+		foreach (var (name, x, y) in new[] { ("border_left", -1100f, 0f), ("border_right", 1100f, 0f), ("border_top", 0f, 650f), ("border_bottom", 0f, -650f) })
 		{
 			GameObject border = Obj(name, b);
-			border.transform.localPosition = new Vector3(x, 0, 0);
-			Box(border, 100, 2400, "border");
+			border.transform.localPosition = new Vector3(x, y, 0);
+			Box(border, y == 0 ? 100 : 2400, y == 0 ? 2400 : 100, "border");
 		}
 		poolEnemy = Obj("poolEnemy", b);
 		poolItems = Obj("pool_items", b);
@@ -446,10 +461,10 @@ public class Scene
 			panel2.SetActive(false);
 			game.PlayGame();
 		});
-		Button("closelevel", panel2.transform, () => (mapFull.activeSelf ? mapFull : mapNormal).GetComponent<map_controller>().resetMap());
+		Button("closelevel", panel2.transform, () => ShownMap().GetComponent<map_controller>().resetMap());
 		Button("openshop", home.transform, game.openShop);
 
-		GameObject remove = Popup("popupremove", ui);
+		GameObject remove = Popup("popupremove", ui, "Lost again? Boost and get your level back");
 		game.popupremove = remove;
 		mapNormal.GetComponent<map_controller>().popup_remove = remove;
 		mapFull.GetComponent<map_controller>().popup_remove = remove;
@@ -472,7 +487,7 @@ public class Scene
 			Button("free" + i, row.transform, () => freeRewards.click(id));
 			Label("claimed", row.transform, "claimed").gameObject.SetActive(false);
 		}
-		freeRewards.pop = Popup("popupfree", ui, true);
+		freeRewards.pop = Popup("popupfree", ui, bodyFirst: true);
 		Button("invite", free.transform, game.invitecoin);
 		videoFree = Video("video6", free.transform, 6, false);
 		game.TextEffectFree = Tmp("TextEffectFree", free.transform, "+200").gameObject;
@@ -521,12 +536,11 @@ public class Scene
 		Button("leaderboard", home.transform, () => homeUi.switch_page(board));
 
 		// Popups of the menu.
-		game.popup = Popup("popup", ui);
-		game.popup.transform.GetChild(1).GetChild(0).GetComponent<Text>().text = "Not enough coins";
+		game.popup = Popup("popup", ui, "Not enough coins");
 		game.popupskin = Popup("popupskin", ui);
-		game.popupRate = Popup("popupRate", ui);
+		game.popupRate = Popup("popupRate", ui, "Do you like the game? Rate it!");
 		Button("resetRate", game.popupRate.transform, game.resetRate);
-		game.PushPanel = Popup("PushPanel", ui);
+		game.PushPanel = Popup("PushPanel", ui, "Turn on notifications for free rewards");
 
 		FixUI fix = Add<FixUI>(Obj("FixUI", ui));
 		fix.FreePanel = free.transform;
@@ -566,9 +580,9 @@ public class Scene
 			Button("skill" + i, h, () => hero.PlayHit(id));
 		}
 		game.btn_upPower = Button("power", h, game.upPower);
-		game.bean_ingame = Button("bean", h, hero.itembean, false);
+		game.bean_ingame = Picture("icon", Button("bean", h, hero.itembean).transform, Art("bean")).gameObject;
 		game.pushPanel = Label("pushPanel", h, "Tap power!").gameObject;
-		GameObject pause = Popup("pausePanel", ui);
+		GameObject pause = Popup("pausePanel", ui, "Paused");
 		Button("pause", h, () => { pause.SetActive(true); hero.pausegame(); });
 		Button("resume", pause.transform, () => { pause.SetActive(false); hero.resumegame(); });
 		Button("stop", pause.transform, () =>
@@ -576,14 +590,13 @@ public class Scene
 			pause.SetActive(false);
 			hero.resumegame();
 			game.Stop();
-			hud.SetActive(false);
-			soundbase.current.stopIngameMusic();
-			game.Pa_main.SetActive(true);
+			LeaveMatch();
+			ShownMap().SetActive(true);
 		});
 		hero.popup_outofmana = Label("popup_outofmana", h, "Out of mana!").gameObject;
 		hero.popup_outofmana.SetActive(false);
 		Tween(hero.popup_outofmana, TweenKind.Scale, new Vector3(0.2f, 0.2f, 0), 0.3f);
-		hero.popupBean = hero.popup_bean = Popup("popupBean", ui);
+		hero.popupBean = hero.popup_bean = Popup("popupBean", ui, "No beans: get some in the shop");
 		Button("beanfree", hero.popup_bean.transform, hero.BeanFree);
 		hero.pop_text = Label("pop_text", h, "-500").gameObject;
 		hero.pop_text.SetActive(false);
@@ -614,15 +627,8 @@ public class Scene
 		game.TextEffectX2 = Tmp("TextEffectX2", result.transform, "x2").gameObject;
 		game.TextEffectX2.SetActive(false);
 		Tween(game.TextEffectX2, TweenKind.Scale, new Vector3(0.5f, 0.5f, 0), 0.5f);
-		Action leave = () =>
-		{
-			over.SetActive(false);
-			game.menuIngame.SetActive(false);
-			soundbase.current.stopIngameMusic();
-			game.Pa_main.SetActive(true);
-		};
-		Button("next", endButtons.transform, () => { leave(); (game.fullactive ? mapFull : mapNormal).SetActive(true); });
-		Button("home", endButtons.transform, () => { leave(); game.Pa_main.transform.GetChild(0).gameObject.SetActive(true); });
+		Button("next", endButtons.transform, () => { LeaveMatch(); ShownMap().SetActive(true); });
+		Button("home", endButtons.transform, () => { LeaveMatch(); game.Pa_main.transform.GetChild(0).gameObject.SetActive(true); });
 		Button("rateingame", endButtons.transform, () => game.openrate(true));
 		Button("rewind", game.popupremove.transform, game.Rewind);
 		FixUI fix = canvas.transform.Child("FixUI").GetComponent<FixUI>();
@@ -636,6 +642,8 @@ public class Scene
 	{
 		game.CharPanel = charPanel;
 		Transform p = charPanel.transform;
+		// The carousel stands apart from the battle ground, so only its front trigger meets the characters.
+		p.localPosition = new Vector3(0, 20, 0);
 		Tween(charPanel, TweenKind.None, Vector3.zero, 0.3f);
 		ListBank bank = Add<ListBank>(charPanel);
 		GameObject wheel = Obj("wheel", p, true);
@@ -680,9 +688,9 @@ public class Scene
 			int tier = t;
 			GameObject box = Button("box" + t, skins.transform, () => list.changeSkin(tier));
 			Picture("skin", box.transform);
-			Label("lock", box.transform, "locked");
+			// Only a locked tier offers its buy button.
+			Button("buy" + t, Label("lock", box.transform, "locked").transform, () => game.activeSkin(tier));
 			Label("selected", box.transform, "selected").gameObject.SetActive(false);
-			Button("buy" + t, box.transform, () => game.activeSkin(tier));
 		}
 		Button("nextchar", p, bank.nextChar);
 		Button("prevchar", p, bank.prevChar);
@@ -736,7 +744,7 @@ public class Scene
 		// Sign-in is offered on the home page; the leaderboard fills in behind its closed page.
 		fb.Panel_login = Obj("Panel_login", game.Pa_main.transform.GetChild(0));
 		Button("login", fb.Panel_login.transform, fb.setInit);
-		fb.Panel_Leaderboard = Obj("Panel_Leaderboard", page.transform, false);
+		fb.Panel_Leaderboard = Obj("Panel_Leaderboard", page.transform);
 		Leaderboard board = Add<Leaderboard>(fb.Panel_Leaderboard);
 		fb.obj_LDB = board;
 		Button("share", page.transform, fb.shareGame);
@@ -744,6 +752,7 @@ public class Scene
 		Transform b = fb.Panel_Leaderboard.transform;
 		board.Logined = Obj("Logined", b, false);
 		board.notLogin = Obj("notLogin", b, false);
+		Label("message", board.notLogin.transform, "Log in to see the leaderboard");
 		board.leaderboardGrid = Obj("leaderboardGrid", b);
 		board.FLB_Gird = Obj("FLB_Gird", b);
 		GameObject mine = Obj("mine", b);
@@ -777,7 +786,12 @@ public class Scene
 		Button("closeTutorial", tutorial.Ingame.transform, () => { tutorial.Ingame.SetActive(false); tutorial.closeTutorial(); });
 		tutorial.Outgame = Obj("TutorialOutgame", ui, false);
 		Label("hint", tutorial.Outgame.transform, "Upgrade your hero in the shop!");
-		Button("skintutorial", tutorial.Outgame.transform, game.activeSkinTutorial);
+		Button("skintutorial", tutorial.Outgame.transform, () =>
+		{
+			game.activeSkinTutorial();
+			tutorial.Outgame.SetActive(false);
+			tutorial.closeTutorial2();
+		});
 		Button("closeTutorial2", tutorial.Outgame.transform, () => { tutorial.Outgame.SetActive(false); tutorial.closeTutorial2(); });
 	}
 

@@ -66,6 +66,7 @@ public class MatchTests
 		var game = new Game();
 		game.Play();
 		PlayerController hero = game.scene.hero;
+		Boss(game).GetComponent<EnemyController>().stopBoss();
 		Boss(game).localPosition = new Vector3(330, 0, 0);
 		game.Do("tap skill2");
 		Assert.Equal(90, hero.cur_damn, 0.2f);
@@ -74,6 +75,8 @@ public class MatchTests
 		game.Do("tap skill3");
 		game.Wait(0.1f);
 		Assert.Equal(75, hero.cur_damn, 1f);
+		// A steep beam: its line meets the top border, not a side one.
+		hero.transform.position = new Vector3(-0.5f, -5, 0);
 		game.Do("tap skill1");
 		Assert.Equal(GameState.Kamehameha, game.g.GameStatus);
 		Assert.Equal(25, hero.cur_damn, 1f);
@@ -114,6 +117,7 @@ public class MatchTests
 		game.Wait(0.5f);
 		Assert.True(game.scene.mapNormal.activeSelf);
 		game.Wait(4);
+		Assert.Contains("Panel_2/enemy_map_notfull/slot2: [enemy/1]", game.Screen());
 		game.Do("tap play");
 		game.Wait(3);
 		Assert.Equal("boss_1(Clone)", Boss(game).name);
@@ -191,13 +195,15 @@ public class MatchTests
 		game.Do("tap bean");
 		Assert.Equal(0, game.g.bean);
 		Assert.Equal(100, hero.cur_bold);
-		Assert.False(game.Button("bean").activeSelf);
-		hero.itembean();
+		Assert.False(game.g.bean_ingame.activeSelf);
+		hero.cur_bold = 10;
+		game.Do("tap bean");
 		game.Wait(2);
 		Assert.Equal(200, game.g.coins);
-		hero.itembean();
+		Assert.Equal(100, hero.cur_bold);
+		game.Do("tap bean");
 		Assert.Equal(0f, Time.timeScale);
-		Assert.True(hero.popupBean.activeSelf);
+		Assert.Contains("popupBean/body/message", game.Screen());
 		game.Do("tap beanfree");
 		Assert.Equal(1f, Time.timeScale);
 	}
@@ -233,5 +239,8 @@ public class MatchTests
 		Assert.Equal(GameState.Start, game.g.GameStatus);
 		Assert.True(game.g.BG_menu.activeSelf);
 		Assert.Equal(0, game.g.old_level);
+		game.Wait(4);
+		Assert.DoesNotContain("refused", Game.Output(() => game.Do("tap Level(3)")));
+		Assert.Equal(3, game.g.current_level);
 	}
 }

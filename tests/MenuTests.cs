@@ -93,7 +93,10 @@ public class MenuTests
 		Assert.Equal("Vegeta", game.g.CharName.text);
 		Assert.Equal("skin_1/2", game.Button("box2").transform.GetChild(0).GetComponent<UnityEngine.UI.Image>().sprite.name);
 		Assert.Contains("wheel/char1: [char_1] alpha 1.00 scale 1.50", game.Screen());
-		for (int i = 0; i < 2; i++) { game.Do("tap prevchar"); game.Wait(1); }
+		game.Do("tap prevchar");
+		game.Wait(1);
+		string log = Game.Output(() => { game.Do("tap prevchar"); game.Wait(1); });
+		Assert.Equal(2, log.Split("Comming Soon").Length - 1);
 		Assert.Equal(0, game.g.char_id);
 		Assert.True(game.g.comming.activeSelf);
 		Assert.Equal("Coming soon", game.g.CharName.text);
@@ -108,6 +111,7 @@ public class MenuTests
 		var game = new Game(new Dictionary<string, object> { { "Lauched", 1 }, { "coins", 5000 } });
 		game.Do("tap openshop");
 		game.Wait(1);
+		Assert.Contains("refused", Game.Output(() => game.Do("tap buy0")));
 		game.Do("tap buy3");
 		Assert.Equal("Level 3 is required to upgrade to previous level 2", game.g.popupskin.transform.GetChild(1).GetChild(0).GetComponent<UnityEngine.UI.Text>().text);
 		game.Do("tap buy2");
@@ -120,8 +124,6 @@ public class MenuTests
 		game.Do("tap buy4");
 		Assert.True(game.g.popup.activeSelf);
 		Assert.Equal(2, game.g.num_active_skin);
-		game.g.activeSkinTutorial();
-		Assert.Equal(3, PlayerPrefs.GetInt("char_skin_0"));
 	}
 
 	[Fact]
@@ -207,9 +209,11 @@ public class MenuTests
 		game.g.Win();
 		game.Wait(4);
 		Assert.True(game.scene.tutorial.Outgame.activeSelf);
-		game.Do("tap closeTutorial2");
+		game.Do("tap skintutorial");
+		Assert.Equal(1, PlayerPrefs.GetInt("char_skin_0"));
 		Assert.Equal(2, PlayerPrefs.GetInt("tutorial"));
 		Assert.False(game.g.Tut_menu);
+		Assert.Contains("refused", Game.Output(() => game.Do("tap skintutorial")));
 	}
 
 	[Fact]
@@ -252,6 +256,8 @@ public class MenuTests
 		Screen.SetResolution(2160, 1080, true);
 		var wide = new Game();
 		Screen.SetResolution(1920, 1080, true);
-		Assert.Equal(0.9f, wide.scene.canvas.transform.Child("ShopPage").transform.localScale.x, 3);
+		wide.Do("tap shop");
+		wide.Wait(1);
+		Assert.Contains("Canvas/ShopPage: scale 0.90", wide.Screen());
 	}
 }

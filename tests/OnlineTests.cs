@@ -91,6 +91,11 @@ public class OnlineTests
 	{
 		SignOut();
 		var game = new Game(new Dictionary<string, object> { { "Lauched", 1 }, { "level_max", 10 }, { "level", 10 }, { "MatchWin", 11 }, { "char_skin_0", 2 }, { "char_skin_1", 3 } });
+		game.Do("tap leaderboard");
+		game.Wait(1);
+		Assert.Contains("notLogin/message: \"Log in to see the leaderboard\"", game.Screen());
+		game.Do("tap LeaderboardPage.back");
+		game.Wait(1);
 		string log = Game.Output(() => { game.Do("tap login"); game.Do("tap leaderboard"); game.Wait(1); });
 		Assert.Contains("Connecting GameSparks successful 1", log);
 		Assert.Contains("error load img", log);
