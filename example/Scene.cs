@@ -23,7 +23,6 @@ public class Scene
 	public soundbase sound;
 	public Tutorial tutorial;
 	public CC_DevControl dev;
-	public Rewardclick videoMap, videoFree;
 	GameObject bar;
 	public GameObject canvas, charPanel, poolEnemy, poolItems, mapNormal, mapFull, panel1, panel2;
 
@@ -165,7 +164,7 @@ public class Scene
 		GameObject effects = Obj("effects", managers.transform);
 		string[] clips = { "button", "charscream", "chardie", "items", "coins", "enemyscream", "enemydie", "getcoins", "opengate", "enemywhoosh", "cheer", "earncoins", "btn_disactive", "x2", "scoring", "tick", "charspine", "vs", "charwhoosh" };
 		foreach (string clip in clips) Audio(clip, effects.transform);
-		CC_Interface analytics = Add<CC_Interface>(managers);
+		Add<CC_Interface>(managers);
 		Add<CC_Ad>(managers);
 		dev = Add<CC_DevControl>(managers);
 		Add<CC_FPS>(managers).enabled = false;
@@ -212,7 +211,6 @@ public class Scene
 		for (int t = 0; t < Tiers; t++) game.PriceSkin[t] = 1000 * t;
 		game.EnemyBlood = new Vector2[EnemyKinds];
 		for (int i = 0; i < EnemyKinds; i++) game.EnemyBlood[i] = new Vector2(100 + 50 * i, 0);
-		analytics.PushState = false;
 
 		// The listeners only the scene adds: the buttons of skills 4 and 5.
 		GameObject skill4 = buttons["skill4"].button, skill5 = buttons["skill5"].button;
@@ -489,10 +487,10 @@ public class Scene
 		}
 		freeRewards.pop = Popup("popupfree", ui, bodyFirst: true);
 		Button("invite", free.transform, game.invitecoin);
-		videoFree = Video("video6", free.transform, 6, false);
+		Video("video6", free.transform, 6, false);
 		game.TextEffectFree = Tmp("TextEffectFree", free.transform, "+200").gameObject;
 		game.TextEffectFree.SetActive(false);
-		videoMap = Video("video5", mapNormal.transform, 5, true);
+		Video("video5", mapNormal.transform, 5, true);
 		game.TextEffectMap = Tmp("TextEffectMap", mapNormal.transform, "+200").gameObject;
 		game.TextEffectMap.SetActive(false);
 
@@ -813,7 +811,7 @@ public class Scene
 		return badge;
 	}
 
-	Rewardclick Video(string name, Transform parent, int id, bool timeLeft)
+	void Video(string name, Transform parent, int id, bool timeLeft)
 	{
 		GameObject holder = Obj(name + "_holder", parent);
 		Rewardclick reward = Add<Rewardclick>(holder);
@@ -825,7 +823,6 @@ public class Scene
 		Add<CanvasGroup>(reward.btn_video);
 		reward.time_text = Obj("time", holder.transform, false);
 		Tmp("countdown", reward.time_text.transform);
-		return reward;
 	}
 
 	static Transform Slots(string name, Transform parent)

@@ -121,8 +121,8 @@ public class PlayerController : MonoBehaviour
 
         if (flag_move)
         {
-            // Arrival compares distances from the world origin, not the positions themselves.
-            if (!Mathf.Approximately(gameObject.transform.position.magnitude, endPoint.magnitude))
+            // Arrival means reaching the touched point.
+            if (gameObject.transform.position != endPoint)
             {
                 // A Lerp factor of dt*60/(speed*distance) moves a fixed 20*dt units per frame
                 // whatever the distance. At 60 fps that is about 0.33 units. Once the factor
@@ -135,7 +135,7 @@ public class PlayerController : MonoBehaviour
         }
         if (flag_move)
         {
-            if (Mathf.Approximately(gameObject.transform.position.magnitude, endPoint.magnitude))
+            if (gameObject.transform.position == endPoint)
             {
                 flag_move = false;
             }

@@ -435,6 +435,7 @@ public class game_controller : MonoBehaviour {
             PlayerPrefs.SetInt("char", char_id);
             num_active_skin = PlayerPrefs.GetInt("char_skin_" + char_id);
             CharPanel.transform.GetChild(0).eulerAngles = new Vector3(0, 72 * char_id, 0);
+            Skin = Resources.LoadAll<Sprite>("skin_" + char_id);
             Normal.SetActive(true);
             comming.SetActive(false);
             resetChar();
@@ -545,7 +546,8 @@ public class game_controller : MonoBehaviour {
         Character.transform.GetChild(1).gameObject.SetActive(false);
         GameStatus = GameState.Lose;
         Character.transform.GetComponent<PlayerController>().stopPlayer();
-        poolEnemy.transform.GetChild(0).GetComponent<EnemyController>().stopBoss();
+        foreach (EnemyController boss in poolEnemy.GetComponentsInChildren<EnemyController>())
+            boss.stopBoss();
         TextEffectX2.SetActive(false);
         if (PlayerPrefs.GetInt("X2F") == 1)
             Btn_X2.SetActive(false);
@@ -578,7 +580,8 @@ public class game_controller : MonoBehaviour {
         BG_menu.SetActive(true);
         Character.transform.GetChild(1).gameObject.SetActive(false);
         Character.transform.GetComponent<PlayerController>().stopPlayer();
-        poolEnemy.transform.GetChild(0).GetComponent<EnemyController>().stopBoss();
+        foreach (EnemyController boss in poolEnemy.GetComponentsInChildren<EnemyController>())
+            boss.stopBoss();
     }
 
     /// <summary>
@@ -689,8 +692,8 @@ public class game_controller : MonoBehaviour {
         levelbonus = 0;
         ActiveSkill(0);
         resetChar();
-        if (poolEnemy.transform.childCount != 0) {
-            poolEnemy.transform.GetChild(0).GetComponent<EnemyController>().destroyBoss();
+        foreach (EnemyController boss in poolEnemy.GetComponentsInChildren<EnemyController>()) {
+            boss.destroyBoss();
         }
     }
     #endregion

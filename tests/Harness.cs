@@ -7,16 +7,22 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // Starts the example's scene on prefs of the test's own (never the example's file) and drives it as
-// the example does.
+// the example does. The sale download goes through http_proxy, which points at this machine: at a
+// closed port, or at the test's own server.
 public class Game
 {
+	// The prefs files the tests make, in one folder removed when the run ends.
+	static readonly string folder = Directory.CreateTempSubdirectory("heroes-tests").FullName;
+	static Game() { AppDomain.CurrentDomain.ProcessExit += (sender, e) => Directory.Delete(folder, true); }
+	public static string TempFile() { return Path.Combine(folder, Guid.NewGuid() + ".prefs"); }
+
 	public readonly Scene scene;
 	public game_controller g { get { return scene.game; } }
 
-	public Game(Dictionary<string, object> prefs = null, string file = null)
+	public Game(Dictionary<string, object> prefs = null, string file = null, string proxy = "http://127.0.0.1:1")
 	{
-		PlayerPrefs.File = file ?? Path.GetTempFileName();
-		if (file == null) PlayerPrefs.DeleteAll();
+		Environment.SetEnvironmentVariable("http_proxy", proxy);
+		PlayerPrefs.File = file ?? TempFile();
 		foreach (var pair in prefs ?? new Dictionary<string, object>())
 			if (pair.Value is int i) PlayerPrefs.SetInt(pair.Key, i); else PlayerPrefs.SetString(pair.Key, (string)pair.Value);
 		UnityEngine.Random.source = new System.Random(7);

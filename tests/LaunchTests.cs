@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -24,7 +23,7 @@ public class LaunchTests
 	[Fact]
 	public void LaterLaunchKeepsValuesAndEndsTheTutorial()
 	{
-		string file = Path.GetTempFileName();
+		string file = Game.TempFile();
 		var first = new Game(file: file);
 		first.g.AddCoin(250);
 		first.Wait(2);

@@ -158,17 +158,46 @@ public class MatchTests
 	}
 
 	[Fact]
-	public void LossKeepsLevelWithBoostOrAtOne()
+	public void LossDropsTwoLevelsNotBelowOneOrKeepsItWithBoost()
 	{
-		var game = new Game(new Dictionary<string, object> { { "Boost_Game", System.DateTime.Now.AddDays(1).ToString() } });
+		var game = new Game();
 		game.Play();
-		game.g.Over();
-		Assert.Equal(1, game.g.current_level);
 		game.g.current_level = 5;
 		game.g.Over();
-		Assert.Equal(5, game.g.current_level);
-		game.g.Rewind();
+		Assert.Equal(3, game.g.current_level);
+		game.g.current_level = 2;
+		game.g.Over();
+		Assert.Equal(1, game.g.current_level);
+
+		var boosted = new Game(new Dictionary<string, object> { { "Boost_Game", System.DateTime.Now.AddDays(1).ToString() } });
+		boosted.Play();
+		boosted.g.current_level = 5;
+		boosted.g.Over();
+		Assert.Equal(5, boosted.g.current_level);
+		boosted.g.Rewind();
 		Assert.Equal(5, PlayerPrefs.GetInt("level"));
+	}
+
+	[Fact]
+	public void EveryBossOfTheWaveStopsAndGoes()
+	{
+		var game = new Game(new Dictionary<string, object> { { "Lauched", 1 }, { "level", 9 }, { "level_max", 9 }, { "MatchWin", 10 } });
+		game.Play();
+		game.Wait(1);
+		Assert.Equal(2, game.scene.poolEnemy.transform.childCount);
+		game.g.Over();
+		game.Wait(6);
+		Assert.Equal(0, GameObject.FindGameObjectWithTag("enemy_hit_target").transform.childCount);
+		game.Do("tap home");
+		Assert.Equal(0, game.scene.poolEnemy.transform.childCount);
+
+		game.Do("tap map");
+		game.Wait(4);
+		game.Do("tap play");
+		game.Wait(0.6f);
+		game.Do("tap pause");
+		game.Do("tap stop");
+		game.NoErrors();
 	}
 
 	[Fact]
@@ -231,9 +260,11 @@ public class MatchTests
 	{
 		var game = new Game();
 		game.Play();
-		game.Do("touch 1440 810");
+		// Mirrored through the origin from where the hero stands, (-4, 0).
+		game.Do("touch 1360 540");
 		game.Wait(1);
-		Assert.Equal(new Vector3(4.8f, 2.7f, 0), game.scene.hero.transform.position);
+		Assert.Equal(4, game.scene.hero.transform.position.x, 3);
+		Assert.Equal(0, game.scene.hero.transform.position.y, 3);
 		game.Do("tap pause");
 		game.Do("tap stop");
 		Assert.Equal(GameState.Start, game.g.GameStatus);

@@ -91,6 +91,7 @@ public class MenuTests
 		Assert.Equal(1, game.g.char_id);
 		Assert.Equal(1, PlayerPrefs.GetInt("char"));
 		Assert.Equal("Vegeta", game.g.CharName.text);
+		Assert.Equal("skin_1/0", game.g.char_img[0].sprite.name);
 		Assert.Equal("skin_1/2", game.Button("box2").transform.GetChild(0).GetComponent<UnityEngine.UI.Image>().sprite.name);
 		Assert.Contains("wheel/char1: [char_1] alpha 1.00 scale 1.50", game.Screen());
 		game.Do("tap prevchar");
@@ -251,7 +252,6 @@ public class MenuTests
 		game.Do("tap tab1");
 		Assert.True(game.Button("tab1").transform.GetChild(0).gameObject.activeSelf);
 		Assert.False(game.Button("tab0").transform.GetChild(0).gameObject.activeSelf);
-		game.Do("tap popup.close");
 
 		Screen.SetResolution(2160, 1080, true);
 		var wide = new Game();

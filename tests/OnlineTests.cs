@@ -40,15 +40,10 @@ public class OnlineTests
 	static Game WithSale(string body, out string requested)
 	{
 		Task<string> server = Serve(body, out int port);
-		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + port);
-		try
-		{
-			var game = new Game();
-			game.Wait(0.1f);
-			requested = server.Wait(5000) ? server.Result : null;
-			return game;
-		}
-		finally { Environment.SetEnvironmentVariable("http_proxy", null); }
+		var game = new Game(proxy: "http://127.0.0.1:" + port);
+		game.Wait(0.1f);
+		requested = server.Wait(5000) ? server.Result : null;
+		return game;
 	}
 
 	[Fact]
@@ -133,7 +128,7 @@ public class OnlineTests
 	[Fact]
 	public void PushCancelsEarlierAndSchedulesOne()
 	{
-		string file = System.IO.Path.GetTempFileName();
+		string file = Game.TempFile();
 		new Game(file: file);
 		Assert.Contains("Push: 1 notification(s) cancelled", Game.Output(() => new Game(file: file)));
 		Assert.Equal(new List<string> { "Heroes: Your heroes are waiting for you! in 86400 s" }, UM_NotificationController.Instance.scheduled);

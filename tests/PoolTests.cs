@@ -5,19 +5,24 @@ using Xunit;
 public class PoolTests
 {
 	[Fact]
-	public void SpawnReusesARecycledCopy()
+	public void AMatchReusesItsShotsAndExplosions()
 	{
 		var game = new Game();
-		GameObject prefab = game.scene.hero.prefab_exp;
-		Transform parent = game.scene.poolItems.transform;
-		GameObject first = ObjectPool.Spawn(prefab, parent, new Vector3(5, 0, 0));
-		Assert.True(first.activeSelf);
-		Assert.Same(parent, first.transform.parent);
+		game.Play();
+		Transform boss = game.scene.poolEnemy.transform.GetChild(0), shots = game.scene.hero.target_hit;
+		boss.GetComponent<EnemyController>().stopBoss();
+		boss.localPosition = new Vector3(330, 0, 0);
+		game.Do("tap skill2");
+		GameObject shot = shots.GetChild(0).gameObject;
+		Assert.True(game.Until(() => !shot.activeSelf, 2));
+		GameObject explosion = shots.GetChild(0).gameObject;
+		Assert.Equal("explosion(Clone)", explosion.name);
 		game.Wait(0.6f);
-		Assert.False(first.activeSelf);
-		GameObject second = ObjectPool.Spawn(prefab, parent);
-		Assert.Same(first, second);
-		Assert.NotSame(first, ObjectPool.Spawn(prefab, parent));
+		Assert.Equal(0, shots.childCount);
+		game.Do("tap skill2");
+		Assert.Same(shot, shots.GetChild(0).gameObject);
+		Assert.True(game.Until(() => !shot.activeSelf, 2));
+		Assert.Same(explosion, shots.GetChild(0).gameObject);
 	}
 
 	[Fact]

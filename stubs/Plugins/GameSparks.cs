@@ -27,9 +27,8 @@ namespace GameSparks.Core
 	{
 		internal class Player
 		{
-			public string id, name, fbId;
+			public string name, fbId;
 			public readonly Dictionary<string, long> max = new Dictionary<string, long>();
-			public readonly HashSet<string> friends = new HashSet<string>();
 		}
 
 		internal static readonly Dictionary<string, Player> players = new Dictionary<string, Player>();
@@ -90,7 +89,7 @@ namespace GameSparks.Api.Requests
 				return;
 			}
 			if (!Server.players.TryGetValue(signedIn.UserId, out Server.Player p))
-				Server.players[signedIn.UserId] = p = new Server.Player { id = signedIn.UserId, fbId = signedIn.UserId };
+				Server.players[signedIn.UserId] = p = new Server.Player { fbId = signedIn.UserId };
 			p.name = signedIn.UserName;
 			Server.current = p;
 			callback(new GSResponse());
@@ -150,7 +149,7 @@ namespace GameSparks.Api.Requests
 
 		internal override IEnumerable<Server.Player> Who()
 		{
-			return Server.players.Values.Where(p => p == Server.current || Server.current.friends.Contains(p.id));
+			return new[] { Server.current };
 		}
 	}
 

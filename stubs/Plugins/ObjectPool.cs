@@ -46,7 +46,7 @@ public static class ObjectPool
 		obj.SetActive(false);
 		if (!holder)
 		{
-			holder = new GameObject("ObjectPool");
+			holder = new GameObject("ObjectPool", false);
 			Engine.AddRoot(holder);
 		}
 		obj.transform.SetParent(holder.transform, false);

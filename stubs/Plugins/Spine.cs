@@ -60,8 +60,7 @@ namespace Spine
 
 	public class Skeleton
 	{
-		internal string skin = "default";
-		public void SetSkin(string skinName) { skin = skinName; }
+		public void SetSkin(string skinName) { }
 	}
 
 	public class Skin { }

@@ -15,11 +15,9 @@ namespace UnityEngine
 
 	public class Sprite : Object
 	{
-		internal Texture2D texture;
-
 		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
 		{
-			return new Sprite { texture = texture, name = "picture " + texture.width + "x" + texture.height };
+			return new Sprite { name = "picture " + texture.width + "x" + texture.height };
 		}
 	}
 
@@ -87,7 +85,7 @@ namespace UnityEngine
 		}
 	}
 
-	// One clip of the object's default state: its length, whether it loops, and the events on it.
+	// One clip of the object's default state: its length and the events on it.
 	public class AnimationEvent
 	{
 		public float time;
@@ -99,7 +97,6 @@ namespace UnityEngine
 	public class Animator : Behaviour
 	{
 		public float length = 1;
-		public bool loop;
 		public List<AnimationEvent> events = new List<AnimationEvent>();
 		float clock;
 
@@ -107,7 +104,7 @@ namespace UnityEngine
 
 		internal override void EngineUpdate()
 		{
-			if (clock > length && !loop) return;
+			if (clock > length) return;
 			float from = clock;
 			clock += Time.deltaTime;
 			foreach (AnimationEvent e in events.ToArray())
@@ -119,7 +116,6 @@ namespace UnityEngine
 					else Engine.SendToScripts(gameObject, e.functionName);
 				}
 			}
-			if (loop && clock >= length) clock -= length;
 		}
 	}
 }

@@ -24,7 +24,6 @@ namespace UnityEngine
 		class Routine
 		{
 			public MonoBehaviour owner;
-			public string name;
 			public readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 			public object wait;
 			public float until;
@@ -140,7 +139,7 @@ namespace UnityEngine
 			}
 			if (info == null) return false;
 			object result = Guard(() => info.Invoke(target, args));
-			if (result is IEnumerator e && target is MonoBehaviour mb) StartRoutine(mb, e, method);
+			if (result is IEnumerator e && target is MonoBehaviour mb) StartRoutine(mb, e);
 			return true;
 		}
 
@@ -156,9 +155,9 @@ namespace UnityEngine
 			}
 		}
 
-		internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator e, string name)
+		internal static Coroutine StartRoutine(MonoBehaviour owner, IEnumerator e)
 		{
-			var r = new Routine { owner = owner, name = name };
+			var r = new Routine { owner = owner };
 			r.stack.Push(e);
 			routines.Add(r);
 			Step(r);
@@ -205,9 +204,9 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void StopRoutines(MonoBehaviour owner, string name = null)
+		internal static void StopRoutines(MonoBehaviour owner)
 		{
-			routines.RemoveAll(r => r.owner == (object)owner && (name == null || r.name == name));
+			routines.RemoveAll(r => r.owner == (object)owner);
 		}
 
 		internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float repeat)

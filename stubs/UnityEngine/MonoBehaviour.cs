@@ -8,7 +8,7 @@ namespace UnityEngine
 	{
 		internal bool awoken, started;
 
-		public Coroutine StartCoroutine(IEnumerator routine) { return Refused() ? null : Engine.StartRoutine(this, routine, null); }
+		public Coroutine StartCoroutine(IEnumerator routine) { return Refused() ? null : Engine.StartRoutine(this, routine); }
 
 		public Coroutine StartCoroutine(string methodName)
 		{

@@ -125,8 +125,6 @@ namespace UnityEngine
 		internal bool inScene;
 		internal readonly List<Component> components = new List<Component>();
 
-		public GameObject(string name = "GameObject") : this(name, false) { }
-
 		internal GameObject(string name, bool rect)
 		{
 			this.name = name;
@@ -163,6 +161,15 @@ namespace UnityEngine
 			foreach (Component c in components)
 				if (c is T t && !c.destroyed) list.Add(t);
 			return list;
+		}
+
+		public T[] GetComponentsInChildren<T>()
+		{
+			var list = new List<T>();
+			if (!activeInHierarchy) return list.ToArray();
+			list.AddRange(GetComponents<T>());
+			foreach (Transform child in transform.children) list.AddRange(child.gameObject.GetComponentsInChildren<T>());
+			return list.ToArray();
 		}
 
 		public T GetComponentInChildren<T>()

@@ -148,7 +148,6 @@ namespace UnityEngine
 			});
 		}
 
-		public bool isDone { get { return request.IsCompleted; } }
 		public string text { get { return request.Result; } }
 		internal void Finish() { request.Wait(); }
 	}
