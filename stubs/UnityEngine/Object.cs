@@ -174,15 +174,8 @@ namespace UnityEngine
 
 		public T GetComponentInChildren<T>()
 		{
-			if (!activeInHierarchy) return default(T);
-			T mine = GetComponent<T>();
-			if (mine != null) return mine;
-			foreach (Transform child in transform.children)
-			{
-				T found = child.gameObject.GetComponentInChildren<T>();
-				if (found != null) return found;
-			}
-			return default(T);
+			T[] found = GetComponentsInChildren<T>();
+			return found.Length > 0 ? found[0] : default(T);
 		}
 
 		public T AddComponent<T>() where T : Component
