@@ -114,13 +114,14 @@ public class Scene
 	GameObject ShownMap() { return game.fullactive ? mapFull : mapNormal; }
 
 	// Back from a match to the menu: the last match is cleared and the level panel previews the
-	// level that play starts.
-	void LeaveMatch()
+	// level that play starts. A map given here is shown first, so it scrolls from the match's end.
+	void LeaveMatch(GameObject map = null)
 	{
 		game.Pa_Over.SetActive(false);
 		game.menuIngame.SetActive(false);
 		soundbase.current.stopIngameMusic();
 		game.Pa_main.SetActive(true);
+		if (map != null) map.SetActive(true);
 		game.resetgame();
 	}
 
@@ -625,7 +626,7 @@ public class Scene
 		game.TextEffectX2 = Tmp("TextEffectX2", result.transform, "x2").gameObject;
 		game.TextEffectX2.SetActive(false);
 		Tween(game.TextEffectX2, TweenKind.Scale, new Vector3(0.5f, 0.5f, 0), 0.5f);
-		Button("next", endButtons.transform, () => { LeaveMatch(); ShownMap().SetActive(true); });
+		Button("next", endButtons.transform, () => LeaveMatch(ShownMap()));
 		Button("home", endButtons.transform, () => { LeaveMatch(); game.Pa_main.transform.GetChild(0).gameObject.SetActive(true); });
 		Button("rateingame", endButtons.transform, () => game.openrate(true));
 		Button("rewind", game.popupremove.transform, game.Rewind);

@@ -69,7 +69,16 @@ public class MenuTests
 	[Fact]
 	public void FromLevelEightyFiveTheFullMapAndEndButtons()
 	{
-		var game = new Game(At(86, 90));
+		var won = new Game(At(84, 85));
+		won.g.Win();
+		Assert.True(won.Until(() => won.Button("next").activeInHierarchy, 8));
+		won.Do("tap next");
+		won.Wait(4);
+		Assert.Contains("MapNormal/GroupBtn/end0: \"End 0\"", won.Screen());
+		Assert.Contains("MapNormal/GroupBtn/end1: \"End 1\"", won.Screen());
+		Assert.DoesNotContain("GroupBtn/end2", won.Screen());
+
+		var game = new Game(At(85, 86));
 		game.Wait(0.5f);
 		game.Do("tap map");
 		Assert.True(game.scene.mapFull.activeSelf);
