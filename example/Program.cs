@@ -80,8 +80,8 @@ public static class Program
 
 	static string Path(Transform t) { return t.parent == null ? t.name : Path(t.parent) + "/" + t.name; }
 
-	// What the screen shows: each active object that shows text, a picture, a bar, a sound, a position,
-	// a scale or a map's scroll, by path.
+	// What the screen shows: each active object that shows text, a picture, a model's skin, a bar, a
+	// sound, a position, a scale or a map's scroll, by path.
 	public static List<string> Show()
 	{
 		var lines = new List<string>();
@@ -95,6 +95,8 @@ public static class Program
 			if (tmp != null && tmp.text != "") parts.Add("\"" + tmp.text + "\"");
 			Image image = go.GetComponent<Image>();
 			if (image != null && image.sprite != null) parts.Add("[" + image.sprite.name + "]");
+			Spine.Unity.SkeletonAnimation model = go.GetComponent<Spine.Unity.SkeletonAnimation>();
+			if (model != null && model.Skeleton.skin != null) parts.Add("skin " + model.Skeleton.skin);
 			if (image != null && image.fillAmount < 1) parts.Add("fill " + image.fillAmount.ToString("0.00"));
 			SpriteRenderer sprite = go.GetComponent<SpriteRenderer>();
 			if (sprite != null && sprite.sprite != null) parts.Add("[" + sprite.sprite.name + "] alpha " + sprite.color.a.ToString("0.00"));

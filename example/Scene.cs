@@ -562,6 +562,8 @@ public class Scene
 		GameObject bars = Obj("bars", charMenu.transform);
 		Picture("fill", Obj("health", bars.transform).transform);
 		Picture("fill", Obj("energy", bars.transform).transform);
+		// The hero's picture in the match, after the two children the scripts read.
+		game.char_img = new[] { game.char_img[0], Picture("char_img", charMenu.transform) };
 
 		GameObject enemyMenu = Obj("enemy_menu", h);
 		game.enemy_menu = enemyMenu.transform;

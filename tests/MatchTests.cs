@@ -48,6 +48,8 @@ public class MatchTests
 		game.Wait(1);
 		Assert.Equal(GameState.Playing, game.g.GameStatus);
 		Assert.Equal("skin_0/1", game.g.char_img[0].sprite.name);
+		Assert.Contains("char_menu/char_img: [skin_0/1]", game.Screen());
+		Assert.Contains("model/hero_0(Clone): [hero_0] skin 1", game.Screen());
 		for (int i = 0; i < 2; i++) { game.Do("tap power"); game.Wait(1); }
 		Assert.True(game.Button("skill4").activeSelf);
 		Assert.False(game.Button("skill5").activeSelf);

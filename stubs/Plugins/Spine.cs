@@ -1,7 +1,8 @@
 // Stand-in for the Spine runtime: SkeletonAnimation plays animations whose event timelines are given
 // as data (blank art stands in for the skeleton files); each frame it advances track 0 and raises
-// AnimationState.Event for every event passed, repeating looping animations. The attachment and atlas
-// types are named by src/Spine's loader interfaces only.
+// AnimationState.Event for every event passed, repeating looping animations; the Skeleton keeps the
+// name of the skin last set. The attachment and atlas types are named by src/Spine's loader
+// interfaces only.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -60,7 +61,8 @@ namespace Spine
 
 	public class Skeleton
 	{
-		public void SetSkin(string skinName) { }
+		internal string skin;
+		public void SetSkin(string skinName) { skin = skinName; }
 	}
 
 	public class Skin { }
