@@ -206,7 +206,7 @@ public class Scene
 		Tutorials(ui);
 
 		game.map_ctr = mapNormal.GetComponent<map_controller>();
-		game.charname = new[] { "Goku", "Vegeta", "Gohan", "Trunks", "Coming soon" };
+		game.charname = new[] { "Hero 1", "Hero 2", "Hero 3", "Hero 4", "Coming soon" };
 		game.comming_soon = new[] { Art("comming_soon") };
 		game.PriceSkin = new int[Tiers];
 		for (int t = 0; t < Tiers; t++) game.PriceSkin[t] = 1000 * t;

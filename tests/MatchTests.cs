@@ -12,7 +12,7 @@ public class MatchTests
 	{
 		var game = new Game();
 		string log = Game.Output(() => game.Play());
-		Assert.Contains("Analytics: Goku", log);
+		Assert.Contains("Analytics: Hero 1", log);
 		Assert.True(game.g.BG_ingame.activeSelf);
 		Assert.False(game.g.BG_menu.activeSelf);
 		Assert.Equal(1, game.scene.poolEnemy.transform.childCount);

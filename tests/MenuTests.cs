@@ -99,7 +99,7 @@ public class MenuTests
 		game.Wait(1);
 		Assert.Equal(1, game.g.char_id);
 		Assert.Equal(1, PlayerPrefs.GetInt("char"));
-		Assert.Equal("Vegeta", game.g.CharName.text);
+		Assert.Equal("Hero 2", game.g.CharName.text);
 		Assert.Equal("skin_1/0", game.g.char_img[0].sprite.name);
 		Assert.Equal("skin_1/2", game.Button("box2").transform.GetChild(0).GetComponent<UnityEngine.UI.Image>().sprite.name);
 		Assert.Contains("wheel/char1: [char_1] alpha 1.00 scale 1.50", game.Screen());
