@@ -167,9 +167,9 @@ public class game_controller : MonoBehaviour {
 
         maxlevelactive = PlayerPrefs.GetInt("level_max");
 
-        // Progress is reset to level 0 when the saved highest level is greater than the saved win
-        // count.
-        if (maxlevelactive > MatchWinCount) {
+        // Progress is reset to level 0 when the saved highest level is more than one above the
+        // saved win count, since play starts at level 1 and each win raises it by one.
+        if (maxlevelactive > MatchWinCount + 1) {
             maxlevelactive = 0;
             PlayerPrefs.SetInt("level_max", 0);
             current_level = 0;

@@ -93,7 +93,8 @@ public class MatchTests
 	[Fact]
 	public void DamageIsClampedAndTheLastBossWins()
 	{
-		var game = new Game();
+		string file = Game.TempFile();
+		var game = new Game(file: file);
 		game.Play();
 		Boss(game).GetComponent<EnemyController>().bold_max = new Vector2(5, 0);
 		game.g.CurrentBloodEnemy = 5;
@@ -125,6 +126,10 @@ public class MatchTests
 		Assert.Equal("boss_1(Clone)", Boss(game).name);
 		Assert.NotNull(Boss(game).GetComponent<EnemyController>());
 		game.NoErrors();
+
+		// A later start keeps the level that the win saved.
+		PlayerPrefs.Save();
+		Assert.Equal(2, new Game(file: file).g.current_level);
 	}
 
 	[Fact]
