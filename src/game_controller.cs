@@ -375,7 +375,7 @@ public class game_controller : MonoBehaviour {
                     text_obj.GetChild(1).GetChild(j).GetComponent<Image>().SetNativeSize();
                     // The delay is 2 seconds for column 0 and 3 for column 1, so a pair arrives
                     // one second apart.
-                    StartCoroutine(delaynextboss(v[2 * j], v[2 * j + 1], 2 + v[2 * j + 1]));
+                    spawning.Add(StartCoroutine(delaynextboss(v[2 * j], v[2 * j + 1], 2 + v[2 * j + 1])));
                 }
                 break;
             } else if (Enemyinwave == 1) {
@@ -384,11 +384,13 @@ public class game_controller : MonoBehaviour {
                 enemy_menu.GetChild(0).GetChild(0).GetComponent<Text>().text = NumbWave.ToString();
                 text_obj.GetChild(0).GetChild(0).GetComponent<Image>().sprite = Skin_enemy[arr_enemy[v[0], v[1]]];
                 text_obj.GetChild(0).GetChild(0).GetComponent<Image>().SetNativeSize();
-                StartCoroutine(delaynextboss(v[0], v[1], 2 + v[1]));
+                spawning.Add(StartCoroutine(delaynextboss(v[0], v[1], 2 + v[1])));
                 break;
             }
         }
     }
+    // The enemy and item spawns still waiting, which Win, Over and Stop cancel.
+    List<Coroutine> spawning = new List<Coroutine>();
     IEnumerator delaynextboss(int x, int y, float time) {
         // The health bar totals are raised before the wait, so the bar already counts an enemy
         // that has not spawned yet.
@@ -511,6 +513,9 @@ public class game_controller : MonoBehaviour {
         levelbonus = current_level * 20;
         old_level = current_level;
         CancelInvoke();
+        foreach (Coroutine spawn in spawning)
+            StopCoroutine(spawn);
+        spawning.Clear();
         current_level++;
         if (current_level > maxlevelactive)
             maxlevelactive = current_level;
@@ -533,6 +538,9 @@ public class game_controller : MonoBehaviour {
 
     public void Over() {
         CancelInvoke();
+        foreach (Coroutine spawn in spawning)
+            StopCoroutine(spawn);
+        spawning.Clear();
         old_level = current_level;
         // An active boost keeps the level after a loss. Otherwise the player drops two levels, but
         // never below level 1.
@@ -569,6 +577,9 @@ public class game_controller : MonoBehaviour {
 
     public void Stop() {
         CancelInvoke();
+        foreach (Coroutine spawn in spawning)
+            StopCoroutine(spawn);
+        spawning.Clear();
         // Leaving mid-match keeps current_level, so old_level is set one behind, the same as at
         // startup.
         old_level = current_level - 1;
@@ -704,7 +715,7 @@ public class game_controller : MonoBehaviour {
         item.transform.localPosition = new Vector2(700f, Random.Range(-300, 300));
     }
     void createdubleItem() {
-        StartCoroutine(createItem());
+        spawning.Add(StartCoroutine(createItem()));
     }
     IEnumerator createItem() {
         GameObject item = Instantiate(item_prefabs[Random.Range(0, 4)]);

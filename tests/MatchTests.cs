@@ -204,6 +204,9 @@ public class MatchTests
 		game.Wait(0.6f);
 		game.Do("tap pause");
 		game.Do("tap stop");
+		// The boss that was still to come stays away.
+		game.Wait(3);
+		Assert.Equal(0, game.scene.poolEnemy.transform.childCount);
 		game.NoErrors();
 	}
 

@@ -161,7 +161,7 @@ namespace UnityEngine
 			r.stack.Push(e);
 			routines.Add(r);
 			Step(r);
-			return new Coroutine();
+			return new Coroutine { routine = r };
 		}
 
 		static void Step(Routine r)
@@ -207,6 +207,11 @@ namespace UnityEngine
 		internal static void StopRoutines(MonoBehaviour owner)
 		{
 			routines.RemoveAll(r => r.owner == (object)owner);
+		}
+
+		internal static void StopRoutine(Coroutine coroutine)
+		{
+			routines.Remove((Routine)coroutine.routine);
 		}
 
 		internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float repeat)

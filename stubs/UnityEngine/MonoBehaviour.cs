@@ -27,6 +27,7 @@ namespace UnityEngine
 			return true;
 		}
 
+		public void StopCoroutine(Coroutine routine) { Engine.StopRoutine(routine); }
 		public void StopAllCoroutines() { Engine.StopRoutines(this); }
 		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, 0); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
@@ -34,7 +35,7 @@ namespace UnityEngine
 		public static void print(object message) { Debug.Log(message); }
 	}
 
-	public sealed class Coroutine { }
+	public sealed class Coroutine { internal object routine; }
 
 	public sealed class WaitForEndOfFrame { }
 
