@@ -255,11 +255,12 @@ public class PlayerController : MonoBehaviour
     IEnumerator special1(GameObject obj)
     {
         obj.GetComponent<skill_char>().damn = bold_damn_max[game_controller.current.cur_skin].y / 2;
-        // WaitForSeconds uses scaled time, so the shot waits longer while the game is paused. An
-        // enemy must still exist once it fires.
+        // WaitForSeconds uses scaled time, so the shot waits longer while the game is paused. With
+        // no enemy left by then, it fires toward its last target.
         yield return new WaitForSeconds(2.3f);
         obj.transform.position = position_skill.position;
-        obj.GetComponent<skill_char>().target = Poolenemy.transform.GetChild(0).position;
+        if (Poolenemy.transform.childCount > 0)
+            obj.GetComponent<skill_char>().target = Poolenemy.transform.GetChild(0).position;
         obj.SetActive(true);
         if (soundbase.current.soundOn == 0)
         {
@@ -274,7 +275,8 @@ public class PlayerController : MonoBehaviour
         obj.GetComponent<skill_char>().damn = bold_damn_max[game_controller.current.cur_skin].y / 2;
         yield return new WaitForSeconds(2.3f);
         obj.transform.position = position_skill.position;
-        obj.GetComponent<skill_char>().target = Poolenemy.transform.GetChild(0).position;
+        if (Poolenemy.transform.childCount > 0)
+            obj.GetComponent<skill_char>().target = Poolenemy.transform.GetChild(0).position;
         obj.SetActive(true);
         if (soundbase.current.soundOn == 0)
         {

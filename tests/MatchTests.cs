@@ -91,6 +91,22 @@ public class MatchTests
 	}
 
 	[Fact]
+	public void ABeamWhoseBossDiesBeforeItFiresStillEnds()
+	{
+		var game = new Game(new Dictionary<string, object> { { "Lauched", 1 }, { "level", 6 }, { "level_max", 6 }, { "MatchWin", 6 } });
+		game.Play();
+		Boss(game).GetComponent<EnemyController>().stopBoss();
+		Boss(game).GetComponent<EnemyController>().bold_max = new Vector2(5, 0);
+		Boss(game).localPosition = new Vector3(330, 0, 0);
+		game.Do("tap skill2");
+		game.Do("tap skill1");
+		Assert.Equal(GameState.Kamehameha, game.g.GameStatus);
+		Assert.True(game.Until(() => game.scene.poolEnemy.transform.childCount == 0, 2));
+		Assert.True(game.Until(() => game.g.GameStatus == GameState.Playing, 5));
+		game.NoErrors();
+	}
+
+	[Fact]
 	public void DamageIsClampedAndTheLastBossWins()
 	{
 		string file = Game.TempFile();
