@@ -139,6 +139,7 @@ public class game_controller : MonoBehaviour {
     void Start() {
         if (current) {
             DestroyImmediate(this.gameObject);
+            return;
         } else {
             current = this;
 

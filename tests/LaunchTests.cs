@@ -39,6 +39,18 @@ public class LaunchTests
 	}
 
 	[Fact]
+	public void ASecondControllerGoesWithoutStartingAgain()
+	{
+		var game = new Game();
+		var second = new GameObject("second", false);
+		second.AddComponent<game_controller>();
+		Engine.AddRoot(second);
+		game.Wait(0.1f);
+		Assert.Same(game.g, game_controller.current);
+		game.NoErrors();
+	}
+
+	[Fact]
 	public void SavedLevelAboveWinsResetsProgress()
 	{
 		var game = new Game(new Dictionary<string, object> { { "Lauched", 1 }, { "level", 30 }, { "level_max", 30 }, { "MatchWin", 5 } });
