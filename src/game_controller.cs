@@ -1037,12 +1037,12 @@ public class game_controller : MonoBehaviour {
         switch (id_item) {
             case 0: //ultrafullfrom
                 // Skin upgrades go to character 0 until it reaches its cap (19 for +1, 18 for +2),
-                // then to character 1's saved count.
+                // then to character 1's saved count; the selected character's count is read back.
                 if (PlayerPrefs.GetInt("char_skin_0") < 19) {
-                    num_active_skin += 1;
-                    PlayerPrefs.SetInt("char_skin_0", num_active_skin);
+                    PlayerPrefs.SetInt("char_skin_0", PlayerPrefs.GetInt("char_skin_0") + 1);
                 } else
                     PlayerPrefs.SetInt("char_skin_1", PlayerPrefs.GetInt("char_skin_1") + 1);
+                num_active_skin = PlayerPrefs.GetInt("char_skin_" + char_id);
                 break;
             case 1:
                 AddCoin(200);
@@ -1055,10 +1055,10 @@ public class game_controller : MonoBehaviour {
                 break;
             case 4://skin x2
                 if (PlayerPrefs.GetInt("char_skin_0") < 18) {
-                    num_active_skin += 2;
-                    PlayerPrefs.SetInt("char_skin_0", num_active_skin);
+                    PlayerPrefs.SetInt("char_skin_0", PlayerPrefs.GetInt("char_skin_0") + 2);
                 } else
                     PlayerPrefs.SetInt("char_skin_1", PlayerPrefs.GetInt("char_skin_1") + 2);
+                num_active_skin = PlayerPrefs.GetInt("char_skin_" + char_id);
                 break;
             case 5://ko co gi
                 Debug.Log("no thing");

@@ -209,6 +209,13 @@ public class MenuTests
 		Assert.True(game.Button("video6").activeSelf);
 		game.g.LuckyWheelResult(4);
 		Assert.Equal(2, PlayerPrefs.GetInt("char_skin_0"));
+
+		// With the second character selected, the wheel's tier still goes to the first.
+		var second = new Game(new Dictionary<string, object> { { "char", 1 }, { "char_skin_0", 5 }, { "char_skin_1", 3 } });
+		second.g.LuckyWheelResult(0);
+		Assert.Equal(6, PlayerPrefs.GetInt("char_skin_0"));
+		Assert.Equal(3, PlayerPrefs.GetInt("char_skin_1"));
+		Assert.Equal(3, second.g.num_active_skin);
 	}
 
 	[Fact]
