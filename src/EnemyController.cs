@@ -54,9 +54,8 @@ public class EnemyController : MonoBehaviour {
 
 	void autoPosi(){
 		Vector3 endPoint = new Vector3 ();
-		// Random.Range with ints excludes the upper bound, so this yields 1 to 7; on 7 no case
-		// matches and endPoint stays at the origin.
-		switch (Random.Range (1, 8)) {
+		// Random.Range with ints excludes the upper bound, so this yields 1 to 6, one case each.
+		switch (Random.Range (1, 7)) {
 		case 1:
 			endPoint = new Vector3 (330f, 180f,0f);
 			break;

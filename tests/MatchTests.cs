@@ -149,6 +149,14 @@ public class MatchTests
 	}
 
 	[Fact]
+	public void BossesWanderBetweenTheirPointsOnly()
+	{
+		var game = new Game();
+		game.Play();
+		Assert.False(game.Until(() => Boss(game).localPosition == Vector3.zero, 30));
+	}
+
+	[Fact]
 	public void BossShotsHurtUnlessShieldedAndDeathLoses()
 	{
 		var game = new Game(new Dictionary<string, object> { { "Lauched", 1 }, { "level", 4 }, { "level_max", 4 }, { "MatchWin", 5 } });
