@@ -62,7 +62,8 @@ public class soundbase : MonoBehaviour
     }
 
     /// <summary>
-    /// true saves 0 (on) and starts menu music; false saves 1 (off) and stops it.
+    /// true saves 0 (on) and starts menu music; false saves 1 (off) and stops it with the in-game
+    /// and super tracks.
     /// </summary>
     public void swichMusic(bool stt)
     {
@@ -77,6 +78,8 @@ public class soundbase : MonoBehaviour
             musicOn = 1;
             PlayerPrefs.SetInt("music", 1);
             ChangeMenuMusic(false);
+            transform.GetChild(0).GetChild(0).GetComponent<AudioSource>().Stop();
+            transform.GetChild(0).GetChild(1).GetComponent<AudioSource>().Stop();
         }
     }
 

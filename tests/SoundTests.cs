@@ -33,6 +33,10 @@ public class SoundTests
 		Assert.True(Playing(game, "Managers/music/ingame"));
 		Assert.True(Playing(game, "Managers/music/super"));
 		Assert.False(Playing(game, "Managers/music"));
+		// Music off while the match plays stops its tracks too.
+		game.scene.sound.swichMusic(false);
+		Assert.False(Playing(game, "Managers/music/ingame"));
+		Assert.False(Playing(game, "Managers/music/super"));
 	}
 
 	[Fact]
