@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using TMPro;
 using UnityEngine;
 
@@ -55,10 +56,10 @@ public class Rewardclick : MonoBehaviour
         if (savedTime == string.Empty)
         {
             //store the first launch timestamp
-            PlayerPrefs.SetString(playerPrefs_name, UnbiasedTime.Instance.Now().AddDays(-2).ToString()); ;
+            PlayerPrefs.SetString(playerPrefs_name, UnbiasedTime.Instance.Now().AddDays(-2).ToString(CultureInfo.InvariantCulture)); ;
         }
         //get the normal time span right now!
-        steptime = DateTime.Parse(PlayerPrefs.GetString(playerPrefs_name)) - UnbiasedTime.Instance.Now();
+        steptime = DateTime.Parse(PlayerPrefs.GetString(playerPrefs_name), CultureInfo.InvariantCulture) - UnbiasedTime.Instance.Now();
 
         CountdowTime = steptime.TotalSeconds;
         if (CountdowTime < 0)
@@ -85,10 +86,10 @@ public class Rewardclick : MonoBehaviour
         if (savedTime == "")
         {
             //store the first launch timestamp
-            PlayerPrefs.SetString(playerPrefs_name, UnbiasedTime.Instance.Now().AddDays(-2).ToString()); ;
+            PlayerPrefs.SetString(playerPrefs_name, UnbiasedTime.Instance.Now().AddDays(-2).ToString(CultureInfo.InvariantCulture)); ;
         }
         //get the normal time span right now!
-        steptime = DateTime.Parse(PlayerPrefs.GetString(playerPrefs_name)) - UnbiasedTime.Instance.Now();
+        steptime = DateTime.Parse(PlayerPrefs.GetString(playerPrefs_name), CultureInfo.InvariantCulture) - UnbiasedTime.Instance.Now();
 
         CountdowTime = steptime.TotalSeconds;
         // This mode does not tick. It re-checks only on enable or resume.
@@ -137,13 +138,13 @@ public class Rewardclick : MonoBehaviour
         // is earned. time_reset is in minutes.
         if (EnableTimeLeft&& GoogleMobileAd.IsRewardedVideoReady)
         {
-            PlayerPrefs.SetString(playerPrefs_name, UnbiasedTime.Instance.Now().AddMinutes(time_reset).ToString());
+            PlayerPrefs.SetString(playerPrefs_name, UnbiasedTime.Instance.Now().AddMinutes(time_reset).ToString(CultureInfo.InvariantCulture));
             Init();
         }
 
         if (Enable_dis && GoogleMobileAd.IsRewardedVideoReady)
         {
-            PlayerPrefs.SetString(playerPrefs_name, UnbiasedTime.Instance.Now().AddMinutes(time_reset).ToString());
+            PlayerPrefs.SetString(playerPrefs_name, UnbiasedTime.Instance.Now().AddMinutes(time_reset).ToString(CultureInfo.InvariantCulture));
             Initdisable();
         }
         CC_Interface.Current.ShowVideoAd(idReward);

@@ -204,7 +204,7 @@ public class MenuTests
 		Assert.Equal(1700, game.g.coins);
 		Assert.True(game.g.TextEffectFree.activeSelf);
 		Assert.False(game.Button("video6").activeSelf);
-		PlayerPrefs.SetString("video6_time", System.DateTime.Now.AddMinutes(-1).ToString());
+		PlayerPrefs.SetString("video6_time", System.DateTime.Now.AddMinutes(-1).ToString(System.Globalization.CultureInfo.InvariantCulture));
 		game.Do("resume");
 		Assert.True(game.Button("video6").activeSelf);
 		game.g.LuckyWheelResult(4);
