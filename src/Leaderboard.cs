@@ -144,7 +144,7 @@ public class Leaderboard : MonoBehaviour {
 	}
 	void fixedLDBf(){
 		if (numb_entry_f < 2) {
-			for (int i = 0; i < 2; i++) {
+			for (int i = numb_entry_f; i < 3; i++) {
 				numb_entry_f++;
 				GameObject LDB_F = Instantiate (FLB_Prefab , new Vector3 (0f, 0f, 0f), Quaternion.identity);   
 				LDB_F.transform.parent = FLB_Gird.transform;
