@@ -93,8 +93,8 @@ public class PlayerController : MonoBehaviour
     {
         cur_bold = bold_damn_max[id].x;
         cur_damn = bold_damn_max[id].y;
-        subBold(id);
-        subDamn(id);
+        subBold(0);
+        subDamn(0);
         char_menu.transform.GetChild(0).GetChild(0).GetChild(0).GetComponent<Text>().text = game_controller.current.cur_skin.ToString();
     }
     void character_move()

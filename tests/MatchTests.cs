@@ -39,8 +39,7 @@ public class MatchTests
 		game.Do("tap power");
 		Assert.Equal(GameState.PowerUP, game.g.GameStatus);
 		Assert.Equal(1, game.g.cur_skin);
-		// The refill to the tier's caps subtracts the tier number itself (setBold_damn).
-		Assert.Equal(110 - 1, game.scene.hero.cur_damn);
+		Assert.Equal(110, game.scene.hero.cur_damn);
 		Assert.False(game.g.Tut_in);
 		Assert.False(game.g.pushPanel.activeSelf);
 		game.Do("tap power");
