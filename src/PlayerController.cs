@@ -370,7 +370,10 @@ public class PlayerController : MonoBehaviour
         {
             case 0://defender
                 StartCoroutine(effect_bean());
-                StartCoroutine(effect_defender());
+                // A new shield replaces one still running, so its 15 s start again.
+                if (shield != null)
+                    StopCoroutine(shield);
+                shield = StartCoroutine(effect_defender());
                 break;
             case 1://damn
                 StartCoroutine(effect_bean());
@@ -397,6 +400,7 @@ public class PlayerController : MonoBehaviour
                 break;
         }
     }
+    Coroutine shield;
     IEnumerator effect_defender()
     {
         soundbase.current.swichSuperM(true);
