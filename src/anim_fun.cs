@@ -23,6 +23,7 @@ public class anim_fun : MonoBehaviour {
     public void stopAnimanddis()
     {
         transform.GetComponent<Animator>().enabled = false;
+        gameObject.SetActive(false);
     }
 	public void vssound()
 	{
