@@ -16,7 +16,7 @@ public class skill_char : MonoBehaviour {
     /// <summary>
     /// Times for the extra curveY key, indexed by the multihit id, which must be 0 to 4.
     /// </summary>
-    float[] test = { 0, 0.02f, 0.03f, -0.02f, -0.03f };
+    float[] riseTimes = { 0, 0.02f, 0.03f, -0.02f, -0.03f };
     int id_skill;
     public GameObject Exp;
     float distCovered;
@@ -53,8 +53,8 @@ public class skill_char : MonoBehaviour {
         // ends at 1.
         AnimationCurve curveX = new AnimationCurve(new Keyframe(0, transform.position.x), new Keyframe(0.5f, transform.position.x + 20));
         AnimationCurve curveY = new AnimationCurve(new Keyframe(0, transform.position.y), new Keyframe(0.35f, transform.position.y));
-        // Random rise of 0 to 2 units in y at time test[id] bends the path.
-        curveY.AddKey(test[id], transform.position.y + 2 * Random.value);
+        // Random rise of 0 to 2 units in y at time riseTimes[id] bends the path.
+        curveY.AddKey(riseTimes[id], transform.position.y + 2 * Random.value);
         float startTime = Time.time;
         distCovered = 0;
         
