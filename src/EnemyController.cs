@@ -246,7 +246,7 @@ public class EnemyController : MonoBehaviour {
 	}
 
 	void explosion(){
-		GameObject explosionInstance = ObjectPool.Spawn (exp_prefab, transform.parent,transform.localPosition);
+		ObjectPool.Spawn (exp_prefab, transform.parent,transform.localPosition);
 		Destroy (gameObject);
 	}
 

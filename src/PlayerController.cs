@@ -362,7 +362,7 @@ public class PlayerController : MonoBehaviour
     }
     void explosion()
     {
-        GameObject _obj = ObjectPool.Spawn(prefab_exp, transform.GetChild(2));
+        ObjectPool.Spawn(prefab_exp, transform.GetChild(2));
     }
     void plusItem(int idItem)
     {

@@ -131,7 +131,7 @@ public class skill_char : MonoBehaviour {
     public void destroyObj()
     {
         // Explosion appears at this spot under the same parent before the shot is torn down.
-        GameObject obj = ObjectPool.Spawn(Exp, transform.parent, transform.localPosition);
+        ObjectPool.Spawn(Exp, transform.parent, transform.localPosition);
         if (id_skill == 1)
         {
            StartCoroutine(destroySkill_1());

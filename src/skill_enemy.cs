@@ -45,7 +45,7 @@ public class skill_enemy : MonoBehaviour {
 
     public void destroyObj()
     {
-        GameObject obj = ObjectPool.Spawn(Exp, transform.parent, transform.localPosition);
+        ObjectPool.Spawn(Exp, transform.parent, transform.localPosition);
         Destroy(GetComponent<iTween>());
         gameObject.Recycle();
     }
