@@ -16,7 +16,7 @@ public class FixUI : MonoBehaviour {
 	public Transform GroupItems;
 	public Transform leaderboard;
 	void Awake () {
-		float ratio = (float)Screen.width / (float)Screen.height;
+		float ratio = (float)Screen.width / Screen.height;
 		scale = 1.5f - ratio * 0.3f;
 		// GroupItems is never scaled here.
 		if (ratio >= 2) {

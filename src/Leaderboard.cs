@@ -98,13 +98,13 @@ public class Leaderboard : MonoBehaviour {
 			if(!response.HasErrors){           
 				var json = SimpleJSON.JSON.Parse(response.JSONString);
 				// The player's own row sits under the leaderboard short code in the raw JSON.
-				string id = (string)json["LEADERBOARD"]["externalIds"]["FB"];
+				string id = json["LEADERBOARD"]["externalIds"]["FB"];
 				FB.API(Util.GetPictureURL( id , 128 , 128) , HttpMethod.GET , FuntionGetProfilePic);
-				userName.text = (string)json["LEADERBOARD"]["userName"];
-				rank.text = (string)json["LEADERBOARD"]["rank"];
-				score.text = (string)json["LEADERBOARD"]["MAX-SCORE"];
-				Level.text = (string)json["LEADERBOARD"]["MAX-LEVEL"];
-				SSJ.text = (string)json["LEADERBOARD"]["MAX-SSJ"];
+				userName.text = json["LEADERBOARD"]["userName"];
+				rank.text = json["LEADERBOARD"]["rank"];
+				score.text = json["LEADERBOARD"]["MAX-SCORE"];
+				Level.text = json["LEADERBOARD"]["MAX-LEVEL"];
+				SSJ.text = json["LEADERBOARD"]["MAX-SSJ"];
 			}
 			return;          
 		});

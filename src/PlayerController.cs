@@ -540,14 +540,14 @@ public class PlayerController : MonoBehaviour
         char_id = Id;
         if (cur_char == null)
         {
-            cur_char = (GameObject)Instantiate(char_anim[Id]);
+            cur_char = Instantiate(char_anim[Id]);
         }
         else
         {
             // Destroy is deferred to the end of the frame, so the old and new models coexist for
             // that frame.
             Destroy(cur_char);
-            cur_char = (GameObject)Instantiate(char_anim[Id]);
+            cur_char = Instantiate(char_anim[Id]);
         }
         cur_char.transform.SetParent(transform.GetChild(1));
         // SetParent keeps the world pose, so the local position and scale are reset to sit at the

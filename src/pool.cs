@@ -13,7 +13,7 @@ public class pool : MonoBehaviour
     {
         for (int i = 0; i < pooledAmount; i++)
         {
-            GameObject obj = Instantiate(PooledPrefab) as GameObject;
+            GameObject obj = Instantiate(PooledPrefab);
             obj.transform.SetParent(transform);
             obj.SetActive(false);
         }
@@ -29,7 +29,7 @@ public class pool : MonoBehaviour
             return transform.GetChild(0).gameObject;
         else
         {
-            GameObject obj = Instantiate(PooledPrefab) as GameObject;
+            GameObject obj = Instantiate(PooledPrefab);
             obj.transform.SetParent(transform);
             obj.SetActive(false);
             return obj;

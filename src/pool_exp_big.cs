@@ -19,7 +19,7 @@ public class pool_exp_big : MonoBehaviour {
     void Start () {
         for (int i = 0; i < pooledAmount; i++)
         {
-            GameObject obj = Instantiate(PooledPrefab) as GameObject;
+            GameObject obj = Instantiate(PooledPrefab);
             obj.transform.SetParent(transform);
             obj.SetActive(false);
         }
@@ -34,7 +34,7 @@ public class pool_exp_big : MonoBehaviour {
             return transform.GetChild(0).gameObject;
         else
         {
-            GameObject obj = Instantiate(PooledPrefab) as GameObject;
+            GameObject obj = Instantiate(PooledPrefab);
             return obj;
         }
     }

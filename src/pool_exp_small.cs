@@ -18,7 +18,7 @@ public class pool_exp_small : MonoBehaviour {
     void Start () {
         for (int i = 0; i < pooledAmount; i++)
         {
-            GameObject obj = Instantiate(PooledPrefab) as GameObject;
+            GameObject obj = Instantiate(PooledPrefab);
             obj.transform.SetParent(transform);
             obj.SetActive(false);
         }
@@ -33,7 +33,7 @@ public class pool_exp_small : MonoBehaviour {
             return transform.GetChild(0).gameObject;
         else
         {
-            GameObject obj = Instantiate(PooledPrefab) as GameObject;
+            GameObject obj = Instantiate(PooledPrefab);
             return obj;
         }
     }
