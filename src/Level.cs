@@ -11,7 +11,7 @@ public class Level : MonoBehaviour
         // int.Parse throws.
         _name = _name.Substring(6);
         level = int.Parse(_name);
-        label.text = string.Empty + level;
+        label.text = level.ToString();
     }
     public void Click()
     {

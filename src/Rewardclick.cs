@@ -56,7 +56,7 @@ public class Rewardclick : MonoBehaviour
         if (savedTime == string.Empty)
         {
             //store the first launch timestamp
-            PlayerPrefs.SetString(playerPrefs_name, UnbiasedTime.Instance.Now().AddDays(-2).ToString(CultureInfo.InvariantCulture)); ;
+            PlayerPrefs.SetString(playerPrefs_name, UnbiasedTime.Instance.Now().AddDays(-2).ToString(CultureInfo.InvariantCulture));
         }
         //get the normal time span right now!
         steptime = DateTime.Parse(PlayerPrefs.GetString(playerPrefs_name), CultureInfo.InvariantCulture) - UnbiasedTime.Instance.Now();
@@ -86,7 +86,7 @@ public class Rewardclick : MonoBehaviour
         if (savedTime == "")
         {
             //store the first launch timestamp
-            PlayerPrefs.SetString(playerPrefs_name, UnbiasedTime.Instance.Now().AddDays(-2).ToString(CultureInfo.InvariantCulture)); ;
+            PlayerPrefs.SetString(playerPrefs_name, UnbiasedTime.Instance.Now().AddDays(-2).ToString(CultureInfo.InvariantCulture));
         }
         //get the normal time span right now!
         steptime = DateTime.Parse(PlayerPrefs.GetString(playerPrefs_name), CultureInfo.InvariantCulture) - UnbiasedTime.Instance.Now();
@@ -115,7 +115,7 @@ public class Rewardclick : MonoBehaviour
                 // Hours are dropped: 3725 s left shows "02:05".
                 minutes = (int)(CountdowTime / 60) % 60;
                 seconds = (int)CountdowTime % 60;
-                time_text.GetComponentInChildren<TextMeshProUGUI>().text =  string.Empty + string.Format("{0:D2}:{1:D2}", minutes, seconds);
+                time_text.GetComponentInChildren<TextMeshProUGUI>().text = string.Format("{0:D2}:{1:D2}", minutes, seconds);
             }
             else
             {
