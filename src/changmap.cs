@@ -7,10 +7,6 @@ using UnityEngine;
 public class changmap : MonoBehaviour
 {
     public GameObject nomal, full;
-    public changmap()
-    {
-    }
-
     public void switch_page()
     {
         if (game_controller.current.fullactive)

@@ -1,11 +1,6 @@
 using UnityEngine;
 
 public class fade : MonoBehaviour {
-    public fade()
-    {
-
-    }
-
     /// <summary>
     /// Hides this overlay once it has faded out.
     /// </summary>

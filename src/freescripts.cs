@@ -4,10 +4,6 @@ using UnityEngine.UI;
 public class freescripts : MonoBehaviour
 {
     public GameObject pop;
-    public freescripts()
-    {
-    }
-
     void Start()
     {
         load();
