@@ -19,7 +19,7 @@ public class FB_Controller : MonoBehaviour {
 	int myScore;
 	int Total_ssj;
 	int Maxlevel;
-	int numboss = 4;
+	int numchar = 4;
 	int numlevel = 68;
 	int numReconect;
 	void Start () {
@@ -118,7 +118,7 @@ public class FB_Controller : MonoBehaviour {
 				}
 				else{
 					Debug.Log("Connecting GameSparks successful "+numReconect);
-					for (int i = 0; i < numboss; i++) {
+					for (int i = 0; i < numchar; i++) {
 						int numssj = PlayerPrefs.GetInt ("char_skin_"+i);
 						if (numssj > 0) {
 							// Each skin level counts one extra, e.g. levels 2 and 3 add 3 + 4 = 7.
@@ -130,7 +130,7 @@ public class FB_Controller : MonoBehaviour {
 					myScore = Maxlevel * 200 + Total_ssj * 40 + game_controller.current.MatchWinCount * 10;
 					// Scores are posted only when level and ssj fall under these caps; the
 					// leaderboard still loads either way.
-					if (Maxlevel < numlevel +2 && Total_ssj < 20*numboss) {
+					if (Maxlevel < numlevel +2 && Total_ssj < 20*numchar) {
 						PostScores (myScore,Maxlevel,Total_ssj);
 					}
 					obj_LDB.LoadLeaderboard ();                       
