@@ -392,6 +392,11 @@ public class game_controller : MonoBehaviour {
     }
     // The enemy and item spawns still waiting, which Win, Over and Stop cancel.
     List<Coroutine> spawning = new List<Coroutine>();
+    void stopSpawning() {
+        foreach (Coroutine spawn in spawning)
+            StopCoroutine(spawn);
+        spawning.Clear();
+    }
     IEnumerator delaynextboss(int x, int y, float time) {
         // The health bar totals are raised before the wait, so the bar already counts an enemy
         // that has not spawned yet.
@@ -514,9 +519,7 @@ public class game_controller : MonoBehaviour {
         levelbonus = current_level * 20;
         old_level = current_level;
         CancelInvoke();
-        foreach (Coroutine spawn in spawning)
-            StopCoroutine(spawn);
-        spawning.Clear();
+        stopSpawning();
         current_level++;
         if (current_level > maxlevelactive)
             maxlevelactive = current_level;
@@ -539,9 +542,7 @@ public class game_controller : MonoBehaviour {
 
     public void Over() {
         CancelInvoke();
-        foreach (Coroutine spawn in spawning)
-            StopCoroutine(spawn);
-        spawning.Clear();
+        stopSpawning();
         old_level = current_level;
         // An active boost keeps the level after a loss. Otherwise the player drops two levels, but
         // never below level 1.
@@ -578,9 +579,7 @@ public class game_controller : MonoBehaviour {
 
     public void Stop() {
         CancelInvoke();
-        foreach (Coroutine spawn in spawning)
-            StopCoroutine(spawn);
-        spawning.Clear();
+        stopSpawning();
         // Leaving mid-match keeps current_level, so old_level is set one behind, the same as at
         // startup.
         old_level = current_level - 1;
